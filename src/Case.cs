@@ -72,7 +72,7 @@ public class Case
 
                 if (AppManager.testMode && (int) tmpSkin.getSkinRarity() >= (int) SkinRarity.VIOLET)
                 {
-                    tmpSkin.setCondition(WeaponUtils.getRandomCondition());
+                    tmpSkin.setCondition(BotCreator.getRandomCondition());
                     pomoc += tmpSkin.getQueryURL() + "\n";
                 }
 
@@ -123,11 +123,11 @@ public class Case
 
     /// <summary>
     /// sorted is assigned only in createList, so that must run first. Picks uniformly among this
-    /// case's skins of rarity r.
+    /// case's skins of rarity r; null when it has none.
     /// </summary>
     public Skin getSkinByRarity(SkinRarity r)
     {
-        if (!sorted.ContainsKey(r))
+        if (!sorted.ContainsKey(r) || sorted[r].Count == 0)
         {
             return null;
         }

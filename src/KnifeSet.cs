@@ -58,7 +58,7 @@ public class KnifeSet
                 // URL logged. setCondition changes the stored skin.
                 if (AppManager.testMode && UnityEngine.Random.value < 0.32)
                 {
-                    tmpSkin.setCondition(WeaponUtils.getRandomCondition());
+                    tmpSkin.setCondition(BotCreator.getRandomCondition());
                     pomoc += tmpSkin.getQueryURL() + "\n";
                 }
             }

@@ -1,0 +1,3 @@
+public enum AdNetwork {
+	ADMOB, FACEBOOK
+}

@@ -1,0 +1,42 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Component of the always-active object "InfoToast". Child 0 is the panel; the Text of its child 0
+/// shows the message.
+/// </summary>
+public class InfoToast : MonoBehaviour {
+	private static InfoToast instance;
+	// Counts the toasts, so only the newest one hides the panel.
+	private int shown = 0;
+
+	void Awake() {
+		instance = this;
+	}
+
+	/// <summary>
+	/// Without a toast object in the scene the text is only printed.
+	/// </summary>
+	public static void showToast(string text, float seconds) {
+		print("Toast: " + text);
+		if(instance != null) {
+			instance.show(text, seconds);
+		}
+	}
+
+	private void show(string text, float seconds) {
+		GameObject panel = transform.GetChild(0).gameObject;
+		panel.transform.GetChild(0).GetComponent<Text>().text = text;
+		panel.SetActive(true);
+		shown++;
+		StartCoroutine(hide(shown, seconds));
+	}
+
+	IEnumerator hide(int id, float seconds) {
+		yield return new WaitForSeconds(seconds);
+		if(id == shown) {
+			transform.GetChild(0).gameObject.SetActive(false);
+		}
+	}
+}

@@ -1,0 +1,3 @@
+public enum SortType {
+	DATE, PRICE, QUALITY, NAME
+}

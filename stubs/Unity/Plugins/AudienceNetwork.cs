@@ -1,0 +1,35 @@
+// Stand-in for the Facebook Audience Network plug-in: an interstitial that loads at once and prints when shown.
+using System;
+using UnityEngine;
+
+namespace AudienceNetwork
+{
+	public class InterstitialAd
+	{
+		public readonly string PlacementId;
+		public GameObject Owner;
+		public Action InterstitialAdDidLoad;
+		public Action<string> InterstitialAdDidFailWithError;
+
+		public InterstitialAd(string placementId)
+		{
+			PlacementId = placementId;
+		}
+
+		public void Register(GameObject gameObject)
+		{
+			Owner = gameObject;
+		}
+
+		public void LoadAd()
+		{
+			if (InterstitialAdDidLoad != null)
+				InterstitialAdDidLoad();
+		}
+
+		public void Show()
+		{
+			Engine.Print("Ad: Facebook interstitial shown");
+		}
+	}
+}
