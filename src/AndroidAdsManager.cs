@@ -89,9 +89,8 @@ public class AndroidAdsManager
 		}
 		else if(AppManager.fbNetwork)
 		{
-			// lastAdType is never set to FACEBOOK anywhere else, so this branch runs only if it
-			// already held that value.
-			if(lastAdType == AdNetwork.FACEBOOK)
+			// Facebook and AdMob take turns.
+			if(lastAdType != AdNetwork.FACEBOOK)
 			{
 				if(FacebookAdsWrapper.getInstance().ShowInterstitial())
 					Debug.Log("Showing FB ad");

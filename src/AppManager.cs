@@ -111,17 +111,18 @@ public void analyzeAndroid(string text){
 	}
 	
 	if(temp.ContainsKey("ad_delay")){
-		// MiniJSON gives numbers with a fraction as double and whole numbers as long, so ad_delay
-		// must be written like 30.0; a bare 30 makes this cast throw.
-		float delay = (float)((double)temp["ad_delay"]);
+		// MiniJSON gives numbers with a fraction as double and whole numbers as long; both convert.
+		float delay = Convert.ToSingle(temp["ad_delay"]);
 		AdHub.getInstance().setAdDelay(delay);
 	}
 	if(temp.ContainsKey("fb_network")){
-		// fb_network must be a whole number. Values below 1 set it to false; 1 or more leave the
-		// current value, which starts as false.
+		// fb_network must be a whole number. Values below 1 set it to false; 1 or more set it to
+		// true.
 		long number = (long)temp["fb_network"];
 		if(number < 1){
 			fbNetwork = false;
+		}else{
+			fbNetwork = true;
 		}
 	}
 	bannerOperator.analyzeAds(text);
@@ -139,7 +140,8 @@ public void analyzeWindows(string text){
 	}
 	
 	if(temp.ContainsKey("ad_delay")){
-		float delay = (float)((double)temp["ad_delay"]);
+		float delay = Convert.ToSingle(temp["ad_delay"]);
+		AdHub.getInstance().setAdDelay(delay);
 	}
 	bannerOperator.analyzeAds(text);
 }

@@ -12,9 +12,9 @@ public class IAPLabel : MonoBehaviour {
 			string text = Translator.getInstance().getTranslation(Strings.BUY_MYSTERY_CASES).Replace ("%", count);
 			transform.GetChild (0) . GetComponent<Text>().text = text;
 		}
-	// Product ids are looked up as the lowercase enum name; "N/A" is shown until the prices have
-	// loaded.
-	transform.GetChild (1).GetChild (0).GetChild (0).GetComponent<Text> ().text = IAPManager.getInstance().getFormattedPrice(type.ToString().ToLower());
+	// Product ids are looked up as the lowercase enum name, with the ad removal id's capital letter
+	// as IAPManager.buyProduct(IAPType) gives it; "N/A" is shown until the prices have loaded.
+	transform.GetChild (1).GetChild (0).GetChild (0).GetComponent<Text> ().text = IAPManager.getInstance().getFormattedPrice(type.ToString().ToLower().Replace("removeads","removeAds"));
 
 	}
 

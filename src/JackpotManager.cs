@@ -117,10 +117,9 @@ public class JackpotManager : MonoBehaviour {
 		// a bot or starts the ending phase.
 		if(gameObject.activeSelf && !joined && (internalTimer > 13)) {
 			internalTimer = 0;
-			// With exactly 18 skins neither branch runs, so the lobby waits for the next tick.
 			if (getSkinsCount () < 18) {
 				addBot (countList[getBotsCount()]);
-			} else if (getSkinsCount () >= 19 && !endingPhase) {
+			} else if (getSkinsCount () >= 18 && !endingPhase) {
 				print("Jackpot: ending phase");
 				endingPhase = true;
 				StartCoroutine (endPhase ());

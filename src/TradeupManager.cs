@@ -197,11 +197,12 @@ public class TradeupManager : MonoBehaviour {
 
             Case c = CaseManager.getInstance().getCaseByName(s.getCaseName());
             c.createList();
-            Skin newSkin = new Skin(c.getSkinByRarity(newRarity));
-            if (newSkin == null) {
+            Skin found = c.getSkinByRarity(newRarity);
+            if (found == null) {
                 MsgBox.Show(0, translator.getTranslation(Strings.NO_HIGHER_TIER), translator.getTranslation(Strings.ERROR), (DialogResultMethod)click, false);
                 return;
             }
+            Skin newSkin = new Skin(found);
             newSkin.setCondition(getNewCondition(s.getCondition()));
             newSkin.setStatTrak(s.isStatTrak());
             newSkin.setSouvenir(s.isSouvenir());

@@ -6,17 +6,12 @@ using Reign;
 /// </summary>
 public class WindowsAdsManager
 {
-	/// <summary>
-	/// Nothing in this class assigns banner, so the banner methods act only if it is set from
-	/// elsewhere.
-	/// </summary>
 	private static Ad banner;
 	private static InterstitialAd ad;
 	
 	public WindowsAdsManager()
 	{
 		Debug.Log("Initializing Windows Ads Manager");
-		// The banner description is built but never passed to a create call here.
 		Reign.AdDesc b = new Reign.AdDesc();
 		b.Visible = true;
 		b.EventCallback = adEvent;
@@ -32,6 +27,7 @@ public class WindowsAdsManager
 		b.WP8_MicrosoftAdvertising_UnitID = "YOUR_MS_ADS_UNIT_ID";
 		b.WP8_MicrosoftAdvertising_AdGravity = AdGravity.TOP_CENTER;
 		b.WP8_MicrosoftAdvertising_AdSize = WP8_MicrosoftAdvertising_AdSize.DEFAULT_320x50;
+		banner = AdManager.CreateAd(b, adCreatedCallback);
 		
 		loadInterstital();
 		
