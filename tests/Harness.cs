@@ -1,6 +1,10 @@
 using System;
 using System.IO;
+using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -11,6 +15,39 @@ using Xunit;
 /// forgotten between tests.
 public static class Harness
 {
+	static Process server;
+	static int port;
+
+	/// The web stand-in (stubs/Server), started once for the test run on a free port; the game
+	/// reaches it through the proxy setting, as stubs/start does with http_proxy. www: the folder of
+	/// the studio's files (null: the shipped one).
+	public static void web(string www = null)
+	{
+		if(server != null && www == null) return;
+		if(server != null) { server.Kill(); server.WaitForExit(); }
+		else
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => server.Kill();
+			HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+		}
+		string dir = Path.Combine(Scene.assets(), "..", "stubs", "Server");
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", "bin/Debug/net10.0/Server.dll --urls http://127.0.0.1:" + port + (www == null ? "" : " --WwwRoot=" + www));
+		info.WorkingDirectory = dir;
+		info.RedirectStandardOutput = true;
+		server = Process.Start(info);
+		server.OutputDataReceived += (s, e) => { };
+		server.BeginOutputReadLine();
+		for(int i = 0; i < 100; i++)
+		{
+			try { new TcpClient("127.0.0.1", port).Close(); return; }
+			catch(SocketException) { System.Threading.Thread.Sleep(100); }
+		}
+	}
+
 	public static string start(string platform = "editor", string data = null)
 	{
 		foreach(Type t in typeof(AppManager).Assembly.GetTypes())
