@@ -114,7 +114,10 @@ public class WindowsAdsManager
 	public void showInterstital()
 	{
 		if(AppManager.showAds)
+		{
 			ad.Cache();
+			XAMLConnection.ShowInterstital();
+		}
 	}
 
 	public void loadInterstital()

@@ -40,7 +40,7 @@ public static class Program
 		Engine.Frame();
 	}
 
-	/// OBJECT[/CHILD...]: the first name is an active object, the rest are child names.
+	/// OBJECT[/CHILD...]: the first name is an active object, the rest are child names or indices.
 	static GameObject find(string path)
 	{
 		string[] names = path.Split('/');
@@ -50,6 +50,8 @@ public static class Program
 			Transform found = null;
 			for(int c = 0; c < go.transform.childCount && found == null; c++)
 				if(go.transform.GetChild(c).name == names[i]) found = go.transform.GetChild(c);
+			// A number names the child at that index (e.g. a dropdown's rows, which share a name).
+			if(found == null && int.TryParse(names[i], out int n) && n < go.transform.childCount) found = go.transform.GetChild(n);
 			go = found == null ? null : found.gameObject;
 		}
 		if(go == null) throw new Exception("no active object " + path);

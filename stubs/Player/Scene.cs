@@ -29,8 +29,13 @@ public static class Scene
 		Engine.BeginLoad();
 		build(dataPath);
 		Engine.EndLoad();
+		// The Windows host's XAML page shows the interstitials the game asks for (XAMLConnection).
+		XAMLConnection.showInterstitalEvent -= xamlPage;
+		if(PlatformUtils.isWindows()) XAMLConnection.showInterstitalEvent += xamlPage;
 		Engine.Frame();
 	}
+
+	static readonly EventHandler xamlPage = (s, e) => Engine.Print("XAML: interstitial shown");
 
 	static GameObject node(string name, GameObject parent, bool active = true)
 	{
@@ -150,6 +155,8 @@ public static class Scene
 		GameObject options = tab("options", canvas);
 		stats.soundtoggle = node("sound", options).AddComponent<Toggle>();
 		stats.notificationsToggle = node("notifications", options).AddComponent<Toggle>();
+		stats.soundtoggle.onValueChanged.AddListener(stats.setSound);
+		stats.notificationsToggle.onValueChanged.AddListener(stats.setNotifications);
 		dropdown("language", options, "English", "Polski").lang = true;
 		dropdown("currency", options, "EUR", "USD", "GBP", "PLN").currency = true;
 		GameObject credits = node("credits", options);
@@ -160,7 +167,9 @@ public static class Scene
 		label("caption", creditsBody, "Credits");
 		label("credits", creditsBody, "Artist: M. K.\nAssistance: J. W.\nTranslators: the community");
 		credits.AddComponent<CreditsWindow>();
-		iapLabel("removeAds", options, IAPType.REMOVEADS).AddComponent<SinglePlatfromObject>().forUniversalWindows = true;
+		SinglePlatfromObject windowsOnly = iapLabel("removeAds", options, IAPType.REMOVEADS).AddComponent<SinglePlatfromObject>();
+		windowsOnly.forUniversalWindows = true;
+		windowsOnly.platform = RuntimePlatform.WSAPlayerX86;
 
 		// 2 cases
 		GameObject casesTab = tab("casesTab", canvas);
@@ -303,7 +312,7 @@ public static class Scene
 		label("nick", panelExample);
 		node("skel", node("items", panelExample)).AddComponent<Image>();
 		label("value", panelExample);
-		botPanel.AddComponent<BotDisplay>();
+		botPanel.AddComponent<BotDisplay>().panelExample = panelExample;
 		JackpotManager jackpot = jackpotTab.AddComponent<JackpotManager>();
 		jackpot.poolCircle = pool;
 		jackpot.playerPanel = botPanel;

@@ -214,9 +214,10 @@ namespace Reign
 			this.desc = desc;
 		}
 
+		/// <summary>The desc names an ad network for Windows Phone 8 only: elsewhere nothing loads.</summary>
 		public void Cache()
 		{
-			if (desc.EventCallback != null)
+			if (desc.EventCallback != null && Application.platform == RuntimePlatform.WP8Player)
 				desc.EventCallback(InterstitialAdEvents.Loaded, "");
 		}
 

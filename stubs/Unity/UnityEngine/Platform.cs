@@ -209,7 +209,15 @@ namespace UnityEngine
 	// A real HTTP GET through one shared HttpClient (default proxy, so http_proxy is honoured).
 	public class WWW : IDisposable
 	{
-		static readonly HttpClient client = new HttpClient();
+		// The default proxy is asked on every request, as a new request in Unity would, not only on the first.
+		static readonly HttpClient client = new HttpClient(new HttpClientHandler { Proxy = new DefaultProxy() });
+
+		class DefaultProxy : System.Net.IWebProxy
+		{
+			public System.Net.ICredentials Credentials { get; set; }
+			public Uri GetProxy(Uri uri) => HttpClient.DefaultProxy.GetProxy(uri);
+			public bool IsBypassed(Uri uri) => HttpClient.DefaultProxy.IsBypassed(uri);
+		}
 		internal static int inFlight;
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;

@@ -1,0 +1,217 @@
+using System.Linq;
+using PoqXert.MessageBox;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// What the scene's buttons do in the inventory, options and stats tabs (shared by the job tests).
+static class JobUi
+{
+	public static Skin add(string weapon, string name, SkinRarity r, float price = 1, SkinCondition c = SkinCondition.FIELD_TESTED, bool st = false, bool souvenir = false)
+	{
+		Skin s = new Skin(weapon, name, r, c, st, souvenir, "chroma", price);
+		Inventory.getInstance().addSkin(s);
+		return s;
+	}
+
+	public static void open(int tab)
+	{
+		TabManager.getInstance().openTab(tab);
+		Engine.Frame();
+	}
+
+	public static SkinButton tile(Skin s) => GameObject.Find("grid").GetComponent<InventorySupplier>().getButtons().FirstOrDefault(b => b.getSkin() == s);
+
+	/// Clicks the skin's tile; the inspector opens.
+	public static WeaponInspect inspect(Skin s)
+	{
+		tile(s).GetComponent<Button>().onClick.Invoke();
+		return GameObject.Find("SkinInspect").GetComponent<WeaponInspect>();
+	}
+
+	/// Clicks row i of a CustomDropdownList.
+	public static void choose(Transform list, int i)
+	{
+		list.GetChild(2).GetChild(i).GetComponent<EventTrigger>().delegates[0].callback.Invoke(null);
+		Engine.Frame();
+	}
+
+	public static string[] texts(Transform t) => t.GetComponentsInChildren<Text>().Select(x => x.text).ToArray();
+
+	public static void answer(DialogResult r)
+	{
+		MsgBox.answer(r);
+		Engine.Frame();
+	}
+}
+
+public class InventoryJobTests
+{
+	static string shown()
+	{
+		Transform grid = GameObject.Find("grid").transform;
+		return string.Join(" ", Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject)
+			.Where(g => g.activeSelf).Select(g => g.GetComponent<SkinButton>().getSkin().getWeapon()));
+	}
+
+	[Fact]
+	public void theKeptSkinsAreCountedSortedFilteredAndTheBackButtonReturns()
+	{
+		Harness.web();
+		string data = Harness.start();
+		JobUi.add("AK-47", "Cartel", SkinRarity.PINK, 4);
+		JobUi.add("Nova", "Rising Skull", SkinRarity.LIGHT_BLUE, 9, st: true);
+		JobUi.add("Galil AR", "Chatterbox", SkinRarity.RED, 0.5f);
+		Harness.start("editor", data);
+		Engine.Run(3);
+		JobUi.open(TabManager.INVENTORY);
+		Assert.Equal("3/350 skins", GameObject.Find("counter").GetComponent<Text>().text);
+		Assert.Equal("Galil AR Nova AK-47", shown());
+
+		SortButton sort = GameObject.Find("sort").GetComponent<SortButton>();
+		sort.clicked();
+		Assert.Equal("Nova AK-47 Galil AR", shown());
+		sort.clicked();
+		Assert.Equal("Nova AK-47 Galil AR", shown());
+		string[] next = { "Galil AR AK-47 Nova", "AK-47 Galil AR Nova", "Galil AR Nova AK-47" };
+		foreach(string order in next)
+		{
+			Engine.Run(0.6f);
+			sort.clicked();
+			Assert.Equal(order, shown());
+		}
+
+		// A drop made while the tab is closed gets its tile when it opens again.
+		JobUi.open(TabManager.MENU);
+		JobUi.add("AWP", "Man-o'-war", SkinRarity.RED, 30);
+		JobUi.open(TabManager.INVENTORY);
+		Assert.Equal("AWP Galil AR Nova AK-47", shown());
+		Assert.Equal("4/350 skins", GameObject.Find("counter").GetComponent<Text>().text);
+
+		Transform filters = GameObject.Find("filters").transform;
+		JobUi.choose(filters.GetChild(0), 7);
+		Assert.Equal("Nova", shown());
+		Assert.Equal("Light Blue", filters.GetChild(0).GetChild(0).GetChild(0).GetComponent<Text>().text);
+		JobUi.choose(filters.GetChild(1), 3);
+		Assert.Equal("", shown());
+		JobUi.choose(filters.GetChild(0), 0);
+		Assert.Equal("AWP Galil AR AK-47", shown());
+		ItemsFilter.getInstance().clearFilters();
+		Assert.Equal("AWP Galil AR Nova AK-47", shown());
+
+		Inventory.getInstance().inventoryBackPressed();
+		Assert.True(TabManager.getInstance().menu.activeSelf);
+		JobUi.open(TabManager.JACKPOT);
+		TabManager.getInstance().jackpot.GetComponent<JackpotManager>().changeDeposit();
+		Assert.True(TabManager.getInstance().inventory.activeSelf);
+		Inventory.getInstance().inventoryBackPressed();
+		Assert.True(TabManager.getInstance().jackpot.activeSelf);
+		Assert.False(Inventory.getInstance().eqOpenedFromJackpot);
+	}
+
+	[Fact]
+	public void theInspectorShowsTheSkinAndItsCheckedPriceIsKept()
+	{
+		Harness.web();
+		string data = Harness.start();
+		Engine.Run(3);
+		Skin s = JobUi.add("Sawed-Off", "Serenity", SkinRarity.VIOLET, 0);
+		JobUi.open(TabManager.INVENTORY);
+		WeaponInspect w = JobUi.inspect(s);
+		Assert.True(w.window.activeSelf);
+		Transform details = w.window.transform.GetChild(2);
+		string[] values = { "Shotgun", "Field-Tested", s.getDropDate(), "Chroma", "0 €" };
+		for(int i = 0; i < 5; i++)
+			Assert.Equal(values[i], details.GetChild(2 * i + 1).GetComponent<Text>().text);
+
+		w.checkPrices();
+		Engine.Run(3);
+		Assert.Equal("0.87 €", details.GetChild(9).GetComponent<Text>().text);
+		Assert.Equal(0.87f, StatsManager.getInstance().getFloat("money_earned"));
+		Harness.start("editor", data);
+		Assert.Equal(0.87f, Inventory.getInstance().getSkins()[0].getPrice());
+	}
+
+	[Fact]
+	public void aSkinTheMarketDoesNotListGetsTheRarityPriceOrKeepsItsOwn()
+	{
+		Harness.web();
+		Harness.start();
+		Engine.Run(3);
+		Skin unpriced = JobUi.add("AK-47", "Nothing", SkinRarity.PINK, 0);
+		Skin priced = JobUi.add("AK-47", "Nothing", SkinRarity.PINK, 20);
+		JobUi.open(TabManager.INVENTORY);
+		foreach(Skin s in new[] { unpriced, priced })
+		{
+			JobUi.inspect(s).checkPrices();
+			Engine.Run(3);
+		}
+		Assert.Equal(50, unpriced.getPrice());
+		Assert.Equal(20, priced.getPrice());
+		Assert.Equal("20 €", GameObject.Find("price").GetComponent<Text>().text);
+		Assert.True(Harness.printed("Toast: This skin is too rare to get its price from the market."));
+	}
+
+	[Fact]
+	public void aSkinIsRemovedOnlyAfterYes()
+	{
+		Harness.web();
+		Harness.start();
+		Engine.Run(3);
+		Skin s = JobUi.add("MP9", "Deadly Poison", SkinRarity.BLUE);
+		JobUi.open(TabManager.INVENTORY);
+		WeaponInspect w = JobUi.inspect(s);
+		w.tradeup();
+		w.removeSkin();
+		Assert.True(Harness.printed("MessageBox: [Warning] Do you really want to remove this skin? {Remove/Cancel}"));
+		JobUi.answer(DialogResult.NO);
+		Assert.True(Inventory.getInstance().containsSkin(s));
+
+		w.removeSkin();
+		JobUi.answer(DialogResult.YES);
+		Assert.Empty(Inventory.getInstance().getSkins());
+		Assert.Null(JobUi.tile(s));
+		Assert.Equal("0/350 skins", GameObject.Find("counter").GetComponent<Text>().text);
+		Assert.False(w.window.activeSelf);
+		Assert.False(GameObject.Find("contracts").transform.GetChild(0).gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void theJackpotDepositTakesFivePricedSkinsUpToTheMaximumBet()
+	{
+		Harness.web();
+		Harness.start();
+		Engine.Run(3);
+		Inventory inv = Inventory.getInstance();
+		Skin unpriced = JobUi.add("MP9", "Deadly Poison", SkinRarity.BLUE, 0);
+		Skin[] six = Enumerable.Range(0, 6).Select(i => JobUi.add("MP9", "Deadly Poison", SkinRarity.BLUE)).ToArray();
+		Skin over = JobUi.add("AWP", "Man-o'-war", SkinRarity.RED, 7497);
+		Skin atMost = JobUi.add("AWP", "Man-o'-war", SkinRarity.RED, 7496);
+		JobUi.open(TabManager.INVENTORY);
+
+		JobUi.inspect(unpriced).addToJackpot();
+		Assert.True(Harness.printed("Toast: Check the price of this skin first."));
+		foreach(Skin s in six)
+			JobUi.inspect(s).addToJackpot();
+		Assert.Equal(six.Take(5), inv.getJackpotList());
+		Assert.True(Harness.printed("Toast: You can deposit at most 5 skins."));
+		Assert.True(JobUi.tile(six[0]).transform.GetChild(1).GetChild(1).gameObject.activeSelf);
+
+		JobUi.inspect(six[0]).addToJackpot();
+		Assert.False(inv.isInJackpotList(six[0]));
+		Assert.False(JobUi.tile(six[0]).isToJackpot());
+		JobUi.inspect(over).addToJackpot();
+		Assert.True(Harness.printed("Toast: Deposit limit exceeded. Maximum: 7500€"));
+		JobUi.inspect(atMost).addToJackpot();
+		Assert.Equal(7500, inv.getJackpotDepositValue());
+
+		// A skin is in the deposit or in the trade-up, never in both.
+		JobUi.inspect(six[1]).tradeup();
+		Assert.False(inv.isInJackpotList(six[1]));
+		Assert.True(JobUi.tile(six[1]).isToTradeup());
+		JobUi.inspect(six[0]).addToJackpot();
+		Assert.False(JobUi.tile(six[1]).isToTradeup());
+		Assert.False(GameObject.Find("contracts").transform.GetChild(0).gameObject.activeSelf);
+	}
+}
