@@ -57,6 +57,7 @@ public static class Harness
 		AppManager.fbNetwork = false;
 		AppManager.showAds = true;
 		JackpotManager.todayJackpots = 0;
+		JackpotManager.botsCount = 0;
 		OpeningPrepare.lastRarity = SkinRarity.BLUE;
 		data = data ?? Directory.CreateTempSubdirectory("casesim").FullName;
 		Scene.Start(platform, data);

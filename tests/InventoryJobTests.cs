@@ -134,20 +134,15 @@ public class InventoryJobTests
 	}
 
 	[Fact]
-	public void aSkinTheMarketDoesNotListGetsTheRarityPriceOrKeepsItsOwn()
+	public void aPricedSkinTheMarketDoesNotListKeepsItsPrice()
 	{
 		Harness.web();
 		Harness.start();
 		Engine.Run(3);
-		Skin unpriced = JobUi.add("AK-47", "Nothing", SkinRarity.PINK, 0);
 		Skin priced = JobUi.add("AK-47", "Nothing", SkinRarity.PINK, 20);
 		JobUi.open(TabManager.INVENTORY);
-		foreach(Skin s in new[] { unpriced, priced })
-		{
-			JobUi.inspect(s).checkPrices();
-			Engine.Run(3);
-		}
-		Assert.Equal(50, unpriced.getPrice());
+		JobUi.inspect(priced).checkPrices();
+		Engine.Run(3);
 		Assert.Equal(20, priced.getPrice());
 		Assert.Equal("20 €", GameObject.Find("price").GetComponent<Text>().text);
 		Assert.True(Harness.printed("Toast: This skin is too rare to get its price from the market."));

@@ -31,7 +31,6 @@ public class JackpotTests
 		Harness.web();
 		string data = Harness.start();
 		TabManager tabs = TabManager.getInstance();
-		JackpotManager.botsCount = 0; // static: a former lobby's bots would open the tab
 		tabs.openJackpotTab(); // the server has not answered yet
 		Assert.True(Harness.printed("Toast: The jackpot is closed right now."));
 		Assert.False(tabs.jackpot.activeSelf);

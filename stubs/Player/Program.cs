@@ -88,9 +88,11 @@ public static class Program
 
 	static void answer(string r)
 	{
-		if(PoqXert.MessageBox.MsgBox.answer((PoqXert.MessageBox.DialogResult)Enum.Parse(typeof(PoqXert.MessageBox.DialogResult), r, true))) return;
-		if(!Reign.MessageBoxManager.answer((Reign.MessageBoxResult)Enum.Parse(typeof(Reign.MessageBoxResult), r, true)))
-			Engine.Print("No message box is open");
+		PoqXert.MessageBox.DialogResult d;
+		Reign.MessageBoxResult m;
+		if(Enum.TryParse(r, true, out d) && PoqXert.MessageBox.MsgBox.answer(d)) return;
+		if(!(Enum.TryParse(r, true, out m) && Reign.MessageBoxManager.answer(m)))
+			Engine.Print("No message box is open for " + r);
 	}
 
 	/// Prints the active texts under the object, as the screen shows them.
