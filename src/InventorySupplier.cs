@@ -36,12 +36,8 @@ public class InventorySupplier : MonoBehaviour {
 	}
 
 	void OnEnable() {
-		GameObject manager = GameObject.Find("GameManager");
-		if(manager == null || manager.GetComponent<Inventory>() == null) return;
 		supplySkins();
-		if(manager.GetComponent<ItemsFilter>() != null) {
-			manager.GetComponent<ItemsFilter>().applyFilters();
-		}
+		ItemsFilter.getInstance().applyFilters();
 	}
 
 	private void addButton(Skin skin) {

@@ -40,10 +40,7 @@ public class ItemsFilter : MonoBehaviour {
 	}
 
 	public void applyFilters() {
-		InventorySupplier s = supplier;
-		if(s == null && GetComponent<AppManager>() != null) s = GetComponent<AppManager>().eqSupplier;
-		if(s == null) return;
-		foreach(SkinButton button in s.getButtons()) {
+		foreach(SkinButton button in supplier.getButtons()) {
 			button.gameObject.SetActive(matches(button.getSkin()));
 		}
 	}
