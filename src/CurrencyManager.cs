@@ -11,11 +11,10 @@ public class CurrencyManager {
 	private static readonly float[] rates = {1f, 1.1f, 0.85f, 4.3f};
 
 	/// <summary>
-	/// Index of the kept currency; an unknown code counts as euro.
+	/// Index of the kept currency.
 	/// </summary>
 	private static int current() {
-		int i = System.Array.IndexOf(codes, PlayerPrefs.GetString(currencyLabel, codes[0]));
-		return i < 0 ? 0 : i;
+		return System.Array.IndexOf(codes, PlayerPrefs.GetString(currencyLabel, codes[0]));
 	}
 
 	/// <summary>
@@ -30,10 +29,6 @@ public class CurrencyManager {
 	}
 
 	public static void setCurrency(string title) {
-		if(System.Array.IndexOf(codes, title) < 0) {
-			Debug.LogWarning("Unknown currency " + title);
-			return;
-		}
 		PlayerPrefs.SetString(currencyLabel, title);
 		PlayerPrefs.Save();
 	}

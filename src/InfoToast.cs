@@ -15,14 +15,9 @@ public class InfoToast : MonoBehaviour {
 		instance = this;
 	}
 
-	/// <summary>
-	/// Without a toast object in the scene the text is only printed.
-	/// </summary>
 	public static void showToast(string text, float seconds) {
 		print("Toast: " + text);
-		if(instance != null) {
-			instance.show(text, seconds);
-		}
+		instance.show(text, seconds);
 	}
 
 	private void show(string text, float seconds) {

@@ -7,10 +7,11 @@ using UnityEngine;
 public class KnivesManager : MonoBehaviour {
 	public List<KnifeSet> knives = new List<KnifeSet>();
 	public Sprite hiddenIcon;
-	private bool built = false;
 
 	void Start() {
-		build();
+		foreach(KnifeSet set in knives) {
+			set.createList();
+		}
 	}
 
 	public static KnivesManager getInstance() {
@@ -18,22 +19,10 @@ public class KnivesManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs once; the roll may ask for a knife before Start.
-	/// </summary>
-	private void build() {
-		if(built) return;
-		built = true;
-		foreach(KnifeSet set in knives) {
-			set.createList();
-		}
-	}
-
-	/// <summary>
 	/// NORMAL draws a finish of a random classic knife, NORMAL_CHROMA a chroma finish of one; the
 	/// other types draw from the set of that type.
 	/// </summary>
 	public Skin getRandomKnifeByType(KnifeType type) {
-		build();
 		if(type == KnifeType.NORMAL || type == KnifeType.NORMAL_CHROMA) {
 			List<KnifeSet> normal = knives.FindAll(k => k.type == KnifeType.NORMAL);
 			KnifeSet set = normal[Random.Range(0, normal.Count)];

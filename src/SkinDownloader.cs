@@ -12,7 +12,7 @@ public class SkinDownloader : MonoBehaviour {
 	/// </summary>
 	public void download(string url, string skinId) {
 		string path = Application.persistentDataPath + "/skins/" + skinId + ".png";
-		if(string.IsNullOrEmpty(url) || File.Exists(path)) return;
+		if(File.Exists(path)) return;
 		StartCoroutine(save(url, path));
 	}
 

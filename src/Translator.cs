@@ -10,7 +10,7 @@ public class Translator {
 	private static Translator instance = null;
 	private readonly string languageLabel = "language";
 	private readonly string defaultLanguage = "English";
-	private Dictionary<string, object> languages = new Dictionary<string, object>();
+	private Dictionary<string, object> languages;
 	private string language;
 
 	public static Translator getInstance() {
@@ -21,28 +21,15 @@ public class Translator {
 	}
 
 	/// <summary>
-	/// Starts with the kept language, else the system language when the file has it, else English.
+	/// Starts with the kept language, else English.
 	/// </summary>
 	public Translator() {
-		TextAsset asset = Resources.Load<TextAsset>("translations");
-		if(asset != null) {
-			languages = Json.Deserialize(asset.text) as Dictionary<string, object> ?? languages;
-		}
-		language = PlayerPrefs.GetString(languageLabel, string.Empty);
-		if(!languages.ContainsKey(language)) {
-			language = Application.systemLanguage.ToString().Replace("Polish", "Polski");
-		}
-		if(!languages.ContainsKey(language)) {
-			language = defaultLanguage;
-		}
+		languages = Json.Deserialize(Resources.Load<TextAsset>("translations").text) as Dictionary<string, object>;
+		language = PlayerPrefs.GetString(languageLabel, defaultLanguage);
 		Debug.Log("Language: " + language);
 	}
 
 	public void setLanguage(string title) {
-		if(!languages.ContainsKey(title)) {
-			Debug.LogWarning("No translation for " + title);
-			return;
-		}
 		language = title;
 		PlayerPrefs.SetString(languageLabel, title);
 		PlayerPrefs.Save();

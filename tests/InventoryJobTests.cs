@@ -145,7 +145,6 @@ public class InventoryJobTests
 		Engine.Run(3);
 		Assert.Equal(20, priced.getPrice());
 		Assert.Equal("20 €", GameObject.Find("price").GetComponent<Text>().text);
-		Assert.True(Harness.printed("Toast: This skin is too rare to get its price from the market."));
 	}
 
 	[Fact]

@@ -137,6 +137,7 @@ public class JackpotTests
 	[Fact]
 	public void aWinPutsEveryStakedSkinIntoTheInventory()
 	{
+		Harness.web();
 		Harness.start();
 		Engine.Run(3);
 		TabManager.getInstance().openTab(TabManager.JACKPOT_DRAW);

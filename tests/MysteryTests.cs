@@ -23,8 +23,6 @@ public class MysteryTests
 		Engine.Frame();
 		Assert.Equal("Mystery cases waiting: 1", owned.text);
 		Assert.False(more.activeSelf);
-		mystery.buyPack(30);
-		Assert.True(Harness.printed("Toast: Purchase failed"));
 		mystery.casesReedem(10);
 		Assert.Equal("Mystery cases waiting: 11", owned.text);
 

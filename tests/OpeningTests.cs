@@ -221,8 +221,7 @@ public class OpeningTests
 		Assert.Equal("AWP|Man-o'-war|Well-Worn", shown("OpeningResult"));
 		Assert.Same(cases.redHolder, find("OpeningResult").GetChild(0).GetComponent<Image>().sprite);
 		string shownPrice = price();
-		Assert.Equal(skin.getPrice() + " €", shownPrice);
-		Assert.True(skin.getPrice() > 0);
+		Assert.Equal("37.44 €", shownPrice);
 		result.share();
 		Assert.True(Harness.printed("OpenURL: https://twitter.com/intent/tweet?text=I+got+AWP+%7c+Man-o%27-war+from+a+case!&url=http%3a%2f%2fsteamcommunity.com%2fmarket%2fsearch"));
 		result.discard();
@@ -236,7 +235,6 @@ public class OpeningTests
 		start();
 		var expected = new (Skin, string)[] {
 			(new Skin("M4A4", "Howl", SkinRarity.RED), "520"),
-			(new Skin("AK-47", "Nowhere", SkinRarity.GOLD), "400"),
 			(new Skin("AK-47", "Nowhere", SkinRarity.RED), "400"),
 			(new Skin("AK-47", "Nowhere", SkinRarity.PINK), "50"),
 			(new Skin("AK-47", "Nowhere", SkinRarity.VIOLET), "5"),

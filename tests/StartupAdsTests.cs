@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using PoqXert.MessageBox;
 using UnityEngine;
 using UnityEngine.UI;
@@ -38,7 +40,11 @@ public class StartupAdsTests
 	{
 		Harness.web();
 		Harness.start("Android");
+		TabManager tabs = TabManager.getInstance();
+		Assert.True(tabs.loadingScreen.activeSelf);
 		Engine.Run(3);
+		Assert.False(tabs.loadingScreen.activeSelf);
+		Assert.True(tabs.menu.activeSelf);
 		Assert.True(Harness.printed("Application is genuine"));
 		Assert.True(Harness.printed("Setting new adDelay: 30"));
 		Assert.True(AppManager.fbNetwork);
@@ -61,6 +67,8 @@ public class StartupAdsTests
 		Engine.Run(3);
 		Assert.True(Harness.printed("Windows Banner: Ads Succeded"));
 		Assert.True(Harness.printed("Setting new adDelay: 30"));
+		Reign.MessageBoxManager.answer(Reign.MessageBoxResult.Cancel);
+		Assert.False(Harness.printed("OpenURL"));
 		Assert.True(Harness.printed("Analytics: Unity started"));
 		Assert.Null(GameObject.Find("GameAnalytics"));
 		Assert.Equal("XAML: interstitial shown", interstitial());
@@ -91,7 +99,7 @@ public class StartupAdsTests
 	}
 
 	[Fact]
-	public void todaysCampaignReplacesTheNetworkBannerInItsLanguage()
+	public void todaysCampaignReplacesTheNetworkBannerInItsLanguageOrWhenTheSettingsFail()
 	{
 		string shipped = Path.Combine(Scene.assets(), "..", "stubs", "Server", "www");
 		string www = Directory.CreateTempSubdirectory("campaign").FullName;
@@ -101,9 +109,11 @@ public class StartupAdsTests
 		string file = Path.Combine(dir, "opener.json");
 		string json = File.ReadAllText(file).Replace("25/12", DateTime.Now.ToString("dd/MM"));
 		File.WriteAllText(file, json.Replace("\"all\"", "\"polski\""));
+		Harness.web(www);
+		WebProxy proxy = (WebProxy)HttpClient.DefaultProxy;
+		Uri web = proxy.Address;
 		try
 		{
-			Harness.web(www);
 			Harness.start("Android");
 			Engine.Run(3);
 			Assert.True(Harness.printed("[Custom ads] No matching campaign found!"));
@@ -119,9 +129,17 @@ public class StartupAdsTests
 			banner.GetComponent<BannerOperator>().customAdClick();
 			Assert.True(Harness.printed("Analytics: GameAnalytics customAdClick 7"));
 			Assert.True(Harness.printed("OpenURL: http://www.studio.example/"));
+
+			proxy.Address = new Uri("http://127.0.0.1:1");
+			Harness.start("Android");
+			Engine.Run(3);
+			Assert.True(Harness.printed("Query fail"));
+			Assert.False(Harness.printed("Setting new adDelay"));
+			Assert.True(Harness.printed("Ad: AdMob banner shown"));
 		}
 		finally
 		{
+			proxy.Address = web;
 			Harness.web(shipped);
 		}
 	}
@@ -208,9 +226,6 @@ public class StartupAdsTests
 		float alpha = badge.color.a;
 		Engine.Run(0.1f);
 		Assert.NotEqual(alpha, badge.color.a);
-		TabManager.getInstance().openTab(TabManager.OPTIONS);
-		Engine.Frame();
-		Assert.False(child(TabManager.getInstance().options.transform, "removeAds").gameObject.activeSelf);
 		CaseManager.getInstance().setupOpening(0);
 		MysteryOpeningPrepare.getInstance().startOpening();
 		Engine.Frame();

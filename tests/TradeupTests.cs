@@ -54,21 +54,24 @@ public class TradeupTests
 		Skin st = JobUi.add("MP9", "Deadly Poison", SkinRarity.BLUE, st: true);
 		Skin souvenir = JobUi.add("MP9", "Deadly Poison", SkinRarity.BLUE, souvenir: true);
 		JobUi.open(TabManager.INVENTORY);
-		JobUi.inspect(blue[0]).tradeup();
-		ItemsFilter.getInstance().clearFilters();
-		string[] refusals = { "[Wrong rarity] You can create contract only from skins with the same rarity.",
-			"[Wrong type] You cant add stattrak skin to non-stattrak contract",
-			"[Wrong type] You cant add souvenir skin to non-souvenir contract" };
-		Skin[] wrong = { violet, st, souvenir };
-		for(int i = 0; i < 3; i++)
+		var refused = new (Skin first, Skin offered, string box)[] {
+			(blue[0], violet, "[Wrong rarity] You can create contract only from skins with the same rarity."),
+			(blue[0], st, "[Wrong type] You cant add stattrak skin to non-stattrak contract"),
+			(blue[0], souvenir, "[Wrong type] You cant add souvenir skin to non-souvenir contract"),
+			(st, souvenir, "[Wrong type] You cant add non-stattrak skin to stattrak contract"),
+			(souvenir, blue[0], "[Wrong type] You cant add non-souvenir skin to souvenir contract") };
+		foreach((Skin first, Skin offered, string box) in refused)
 		{
-			JobUi.inspect(wrong[i]).tradeup();
-			Assert.True(Harness.printed("MessageBox: " + refusals[i]));
+			JobUi.inspect(first).tradeup();
+			ItemsFilter.getInstance().clearFilters();
+			JobUi.inspect(offered).tradeup();
+			Assert.True(Harness.printed("MessageBox: " + box));
 			JobUi.answer(DialogResult.Ok);
+			Assert.Equal("Contract: 1/10 items", contract());
+			JobUi.inspect(first).tradeup();
 		}
-		Assert.Equal("Contract: 1/10 items", contract());
 
-		foreach(Skin s in blue.Skip(1))
+		foreach(Skin s in blue)
 			JobUi.inspect(s).tradeup();
 		Assert.True(Harness.printed("MessageBox: [Contract full] A contract holds at most 10 items."));
 		Assert.False(JobUi.tile(blue[10]).isToTradeup());
