@@ -24,8 +24,7 @@ namespace UnityEngine.Cloud.Analytics
 
 namespace GameAnalyticsSDK
 {
-	// A component, as the object "GameAnalytics" of the scene carries it.
-	public class GameAnalytics : MonoBehaviour
+	public class GameAnalytics
 	{
 		public static void NewDesignEvent(string eventName)
 		{

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace PoqXert.MessageBox
 {
 	public enum MsgBoxButtons { OK, YES_NO }
-	public enum MsgBoxStyle { Information, Question, Warning }
+	public enum MsgBoxStyle { Question, Warning }
 	public enum DialogResult { Ok, Cancel, YES, NO }
 	public delegate void DialogResultMethod(int id, DialogResult btn);
 

@@ -99,7 +99,7 @@ namespace Reign
 	}
 
 	// --- Message boxes ---
-	public enum MessageBoxTypes { Ok, OkCancel }
+	public enum MessageBoxTypes { OkCancel }
 	public enum MessageBoxResult { Ok, Cancel }
 	public delegate void MessageBoxCallback(MessageBoxResult result);
 

@@ -56,7 +56,7 @@ namespace UnityEngine
 			return copy;
 		}
 
-		// Game components get their public and [SerializeField] fields, engine components their
+		// Game components get their public fields, engine components their
 		// state; references into the copied tree point at the copies.
 		static void copyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
@@ -65,7 +65,7 @@ namespace UnityEngine
 				bool engine = t.Assembly == typeof(Object).Assembly && (t == typeof(MonoBehaviour) || !typeof(MonoBehaviour).IsAssignableFrom(t));
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || !engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField)))
+					if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || !engine && !f.IsPublic)
 						continue;
 					f.SetValue(to, copyValue(f.GetValue(from), map));
 				}
@@ -261,9 +261,7 @@ namespace UnityEngine
 
 		public Vector3 eulerAngles => rotation.eulerAngles;
 
-		public void SetParent(Transform p) => SetParent(p, true);
-
-		public void SetParent(Transform p, bool worldPositionStays)
+		public void SetParent(Transform p)
 		{
 			up?.children.Remove(this);
 			up = null;

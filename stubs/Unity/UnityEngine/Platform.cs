@@ -93,8 +93,6 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value) => all[key] = value;
 
-		public static void DeleteKey(string key) => all.Remove(key);
-
 		public static void Save()
 		{
 			Dictionary<string, Dictionary<string, object>> data = new Dictionary<string, Dictionary<string, object>>
@@ -207,7 +205,7 @@ namespace UnityEngine
 	}
 
 	// A real HTTP GET through one shared HttpClient (default proxy, so http_proxy is honoured).
-	public class WWW : IDisposable
+	public class WWW
 	{
 		// The default proxy is asked on every request, as a new request in Unity would, not only on the first.
 		static readonly HttpClient client = new HttpClient(new HttpClientHandler { Proxy = new DefaultProxy() });

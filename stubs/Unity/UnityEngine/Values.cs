@@ -96,8 +96,6 @@ namespace UnityEngine
 		// Leaves out max; with reversed bounds the value lies between them, never max.
 		public static int Range(int min, int max) => min + (int)(rng.NextDouble() * ((double)max - min));
 
-		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-
 		public static float value => (float)rng.NextDouble();
 	}
 
@@ -118,11 +116,6 @@ namespace UnityEngine
 	}
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute
-	{
-	}
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public sealed class HeaderAttribute : Attribute
