@@ -6,19 +6,15 @@ namespace AudienceNetwork
 {
 	public class InterstitialAd
 	{
-		public readonly string PlacementId;
-		public GameObject Owner;
 		public Action InterstitialAdDidLoad;
 		public Action<string> InterstitialAdDidFailWithError;
 
 		public InterstitialAd(string placementId)
 		{
-			PlacementId = placementId;
 		}
 
 		public void Register(GameObject gameObject)
 		{
-			Owner = gameObject;
 		}
 
 		public void LoadAd()

@@ -1,5 +1,4 @@
-// Stand-in for the Google Mobile Ads (AdMob) plug-in: banners and interstitials that record their requests and print what is shown.
-using System.Collections.Generic;
+// Stand-in for the Google Mobile Ads (AdMob) plug-in: banners and interstitials that print what is shown.
 using UnityEngine;
 
 namespace GoogleMobileAds
@@ -25,15 +24,12 @@ namespace GoogleMobileAds.Api
 
 	public class AdRequest
 	{
-		public readonly List<string> Keywords = new List<string>();
-
 		public class Builder
 		{
 			readonly AdRequest request = new AdRequest();
 
 			public Builder AddKeyword(string keyword)
 			{
-				request.Keywords.Add(keyword);
 				return this;
 			}
 
@@ -46,17 +42,12 @@ namespace GoogleMobileAds.Api
 
 	public class BannerView
 	{
-		public readonly string UnitId;
-		public AdRequest Request;
-
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
 		{
-			UnitId = adUnitId;
 		}
 
 		public void LoadAd(AdRequest request)
 		{
-			Request = request;
 		}
 
 		public void Show()
@@ -72,12 +63,10 @@ namespace GoogleMobileAds.Api
 
 	public class InterstitialAd
 	{
-		public readonly string UnitId;
 		AdRequest loaded;
 
 		public InterstitialAd(string adUnitId)
 		{
-			UnitId = adUnitId;
 		}
 
 		public void LoadAd(AdRequest request)

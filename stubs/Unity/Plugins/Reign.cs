@@ -17,11 +17,10 @@ namespace Reign
 	{
 		public string ID, CurrencySymbol;
 		public decimal Price;
-		public InAppPurchaseTypes Type;
 
 		public InAppPurchaseID(string id, decimal price, string currencySymbol, InAppPurchaseTypes type)
 		{
-			ID = id; Price = price; CurrencySymbol = currencySymbol; Type = type;
+			ID = id; Price = price; CurrencySymbol = currencySymbol;
 		}
 	}
 
@@ -160,7 +159,6 @@ namespace Reign
 	public class Ad
 	{
 		readonly AdDesc desc;
-		bool visible;
 
 		public Ad(AdDesc desc)
 		{
@@ -170,8 +168,7 @@ namespace Reign
 
 		public bool Visible
 		{
-			get { return visible; }
-			set { visible = value; Engine.Print(value ? "Ad: banner shown" : "Ad: banner hidden"); }
+			set { Engine.Print(value ? "Ad: banner shown" : "Ad: banner hidden"); }
 		}
 
 		public void Refresh()

@@ -1,12 +1,9 @@
-// Stand-in for the Reporter plug-in (the in-game log window): no window to draw, it keeps count of the log lines it has seen.
+// Stand-in for the Reporter plug-in (the in-game log window): no window to draw.
 using UnityEngine;
 
 public class Reporter : MonoBehaviour
 {
-	public int logCount;
-
 	public void OnGUIDraw()
 	{
-		logCount = Engine.Output.Count;
 	}
 }

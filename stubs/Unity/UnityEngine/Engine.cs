@@ -19,12 +19,9 @@ namespace UnityEngine
 		internal static double now;
 		internal static int frame;
 
-		public static List<string> Output { get; } = new List<string>();
-
 		public static void Print(string line)
 		{
 			Console.Out.WriteLine(line);
-			Output.Add(line);
 		}
 
 		public static void Reset()
@@ -43,7 +40,6 @@ namespace UnityEngine
 			Resources.cache.Clear();
 			PlayerPrefs.forget();
 			Social.signOut();
-			Output.Clear();
 			loading = false;
 			now = fixedTime = 0;
 			frame = 0;

@@ -24,7 +24,7 @@ namespace UnityEngine
 		public static bool genuineCheckAvailable { get; set; }
 		public static bool genuine { get; set; } = true;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		public static int targetFrameRate { get; set; } = -1;
+		public static int targetFrameRate { set { } }
 
 		public static void OpenURL(string url) => Engine.Print("OpenURL: " + url);
 	}
@@ -134,7 +134,7 @@ namespace UnityEngine
 			if (type == typeof(Sprite) && File.Exists(path + ".png"))
 			{
 				Texture2D texture = Texture2D.fromPng(File.ReadAllBytes(path + ".png"));
-				return texture == null ? null : new Sprite { texture = texture, name = name };
+				return texture == null ? null : new Sprite { name = name };
 			}
 			return null;
 		}
@@ -181,9 +181,7 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; internal set; }
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { texture = texture, name = string.Empty };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { name = string.Empty };
 	}
 
 	public class AudioClip : Object
@@ -193,7 +191,7 @@ namespace UnityEngine
 	// There is no audio device: playing takes the call and makes no sound.
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip { get; set; }
+		public AudioClip clip { set { } }
 
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1)
 		{

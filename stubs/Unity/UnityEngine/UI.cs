@@ -58,12 +58,12 @@ namespace UnityEngine.UI
 	{
 		public string text { get; set; } = string.Empty;
 
-		public TextAnchor alignment { get; set; }
+		public TextAnchor alignment { set { } }
 	}
 
 	public class Image : Graphic
 	{
-		public Sprite sprite { get; set; }
+		public Sprite sprite { set { } }
 
 		public float fillAmount { get; set; } = 1;
 	}
@@ -105,7 +105,7 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : Behaviour
 	{
-		public float verticalNormalizedPosition { get; set; }
+		public float verticalNormalizedPosition { set { } }
 	}
 
 	public class CanvasScaler : Behaviour
