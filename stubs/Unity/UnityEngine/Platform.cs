@@ -12,19 +12,19 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-	// Platform, paths and answers are host settings (the player sets them).
+	// Platform and paths are host settings (the player sets them).
 	public static class Application
 	{
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxEditor;
 		public static bool isEditor { get; set; } = true;
 		public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "persistentData");
 		public static string dataPath { get; set; } = Path.GetFullPath("Assets");
-		public static string version { get; set; } = "1.0";
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool genuineCheckAvailable { get; set; }
-		public static bool genuine { get; set; } = true;
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		public static int targetFrameRate { get; set; } = -1;
+		public static string version { get; } = "1.0";
+		public static NetworkReachability internetReachability { get; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static bool genuineCheckAvailable { get; }
+		public static bool genuine { get; } = true;
+		public static SystemLanguage systemLanguage { get; } = SystemLanguage.English;
+		public static int targetFrameRate { set { } }
 
 		public static void OpenURL(string url) => Engine.Print("OpenURL: " + url);
 	}
@@ -93,8 +93,6 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value) => all[key] = value;
 
-		public static void DeleteKey(string key) => all.Remove(key);
-
 		public static void Save()
 		{
 			Dictionary<string, Dictionary<string, object>> data = new Dictionary<string, Dictionary<string, object>>
@@ -136,7 +134,7 @@ namespace UnityEngine
 			if (type == typeof(Sprite) && File.Exists(path + ".png"))
 			{
 				Texture2D texture = Texture2D.fromPng(File.ReadAllBytes(path + ".png"));
-				return texture == null ? null : new Sprite { texture = texture, name = name };
+				return texture == null ? null : new Sprite { name = name };
 			}
 			return null;
 		}
@@ -183,9 +181,7 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; internal set; }
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { texture = texture, name = string.Empty };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { name = string.Empty };
 	}
 
 	public class AudioClip : Object
@@ -195,7 +191,7 @@ namespace UnityEngine
 	// There is no audio device: playing takes the call and makes no sound.
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip { get; set; }
+		public AudioClip clip { set { } }
 
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1)
 		{
@@ -207,7 +203,7 @@ namespace UnityEngine
 	}
 
 	// A real HTTP GET through one shared HttpClient (default proxy, so http_proxy is honoured).
-	public class WWW : IDisposable
+	public class WWW
 	{
 		// The default proxy is asked on every request, as a new request in Unity would, not only on the first.
 		static readonly HttpClient client = new HttpClient(new HttpClientHandler { Proxy = new DefaultProxy() });

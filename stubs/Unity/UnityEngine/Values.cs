@@ -67,14 +67,8 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x, y, width, height;
-
 		public Rect(float x, float y, float width, float height)
 		{
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
 		}
 	}
 
@@ -96,8 +90,6 @@ namespace UnityEngine
 		// Leaves out max; with reversed bounds the value lies between them, never max.
 		public static int Range(int min, int max) => min + (int)(rng.NextDouble() * ((double)max - min));
 
-		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-
 		public static float value => (float)rng.NextDouble();
 	}
 
@@ -118,11 +110,6 @@ namespace UnityEngine
 	}
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute
-	{
-	}
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public sealed class HeaderAttribute : Attribute
