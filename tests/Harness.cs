@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Diagnostics;
 using System.Linq;
@@ -17,6 +18,16 @@ public static class Harness
 {
 	static Process server;
 	static int port;
+
+	/// The lines the game printed since its scene started (the player's console).
+	public static readonly List<string> output = new List<string>();
+
+	class Recorder : StringWriter
+	{
+		public override void WriteLine(string line) => output.Add(line);
+	}
+
+	static Harness() => Console.SetOut(new Recorder());
 
 	/// The web stand-in (stubs/Server), started once for the test run on a free port; the game
 	/// reaches it through the proxy setting, as stubs/start does with http_proxy. www: the folder of
@@ -60,12 +71,13 @@ public static class Harness
 		JackpotManager.botsCount = 0;
 		OpeningPrepare.lastRarity = SkinRarity.BLUE;
 		data = data ?? Directory.CreateTempSubdirectory("casesim").FullName;
+		output.Clear();
 		Scene.Start(platform, data);
 		return data;
 	}
 
 	public static bool printed(string text)
 	{
-		return Engine.Output.Any(l => l.Contains(text));
+		return output.Any(l => l.Contains(text));
 	}
 }

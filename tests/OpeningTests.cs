@@ -120,7 +120,7 @@ public class OpeningTests
 		Assert.True(Harness.printed("MessageBox: [Rate us] Do you like the game?"));
 		MsgBox.answer(DialogResult.YES);
 		Assert.True(Harness.printed("OpenURL: https://play.google.com/store/apps/details?id=com.examplestudio.casesimulator"));
-		Engine.Output.Clear();
+		Harness.output.Clear();
 		OpeningPrepare.lastRarity = SkinRarity.GOLD;
 		cases.setupOpening(1);
 		Assert.False(Harness.printed("MessageBox"));

@@ -69,7 +69,7 @@ public class OptionsStatsTests
 		StatsManager.getInstance().checkNotification();
 		JobUi.answer(DialogResult.NO);
 		Assert.False(StatsManager.getInstance().getNotifications());
-		Engine.Output.Clear();
+		Harness.output.Clear();
 		StatsManager.getInstance().checkNotification();
 		Assert.False(Harness.printed("MessageBox:"));
 		StatsManager.getInstance().notificationsToggle.isOn = true;

@@ -16,8 +16,8 @@ public class StartupAdsTests
 	/// What was printed since the last call.
 	static string[] since()
 	{
-		string[] lines = Engine.Output.Skip(mark).ToArray();
-		mark = Engine.Output.Count;
+		string[] lines = Harness.output.Skip(mark).ToArray();
+		mark = Harness.output.Count;
 		return lines;
 	}
 

@@ -12,18 +12,19 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-	// Platform, paths and answers are host settings (the player sets them).
+	// Platform and paths are host settings (the player sets them); the answers of the integrity
+	// and network checks are the engine's, set only by a test.
 	public static class Application
 	{
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxEditor;
 		public static bool isEditor { get; set; } = true;
 		public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "persistentData");
 		public static string dataPath { get; set; } = Path.GetFullPath("Assets");
-		public static string version { get; set; } = "1.0";
+		public static string version { get; } = "1.0";
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static bool genuineCheckAvailable { get; set; }
 		public static bool genuine { get; set; } = true;
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static SystemLanguage systemLanguage { get; } = SystemLanguage.English;
 		public static int targetFrameRate { set { } }
 
 		public static void OpenURL(string url) => Engine.Print("OpenURL: " + url);

@@ -63,7 +63,7 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic
 	{
-		public Sprite sprite { set { } }
+		public Sprite sprite { get; set; }
 
 		public float fillAmount { get; set; } = 1;
 	}
