@@ -51,8 +51,8 @@ public class Translator {
 	/// </summary>
 	private string getText(string key) {
 		foreach(string lang in new string[]{language, defaultLanguage}) {
-			Dictionary<string, object> texts = languages.ContainsKey(lang) ? languages[lang] as Dictionary<string, object> : null;
-			if(texts != null && texts.ContainsKey(key)) {
+			Dictionary<string, object> texts = (Dictionary<string, object>)languages[lang];
+			if(texts.ContainsKey(key)) {
 				return (string)texts[key];
 			}
 		}
