@@ -12,8 +12,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// Starts the game's scene as the player does, in a fresh data folder, with the game's singletons
-/// forgotten between tests.
+/// Starts the game's scene as the player does, with the web stand-in, in a fresh data folder,
+/// with the game's singletons forgotten between tests.
 public static class Harness
 {
 	static Process server;
@@ -70,6 +70,7 @@ public static class Harness
 		JackpotManager.todayJackpots = 0;
 		JackpotManager.botsCount = 0;
 		OpeningPrepare.lastRarity = SkinRarity.BLUE;
+		web();
 		data = data ?? Directory.CreateTempSubdirectory("casesim").FullName;
 		output.Clear();
 		Scene.Start(platform, data);

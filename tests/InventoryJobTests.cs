@@ -58,7 +58,6 @@ public class InventoryJobTests
 	[Fact]
 	public void theKeptSkinsAreCountedSortedFilteredAndTheBackButtonReturns()
 	{
-		Harness.web();
 		string data = Harness.start();
 		JobUi.add("AK-47", "Cartel", SkinRarity.PINK, 4);
 		JobUi.add("Nova", "Rising Skull", SkinRarity.LIGHT_BLUE, 9, st: true);
@@ -113,7 +112,6 @@ public class InventoryJobTests
 	[Fact]
 	public void theInspectorShowsTheSkinAndItsCheckedPriceIsKept()
 	{
-		Harness.web();
 		string data = Harness.start();
 		Engine.Run(3);
 		Skin s = JobUi.add("Sawed-Off", "Serenity", SkinRarity.VIOLET, 0);
@@ -136,7 +134,6 @@ public class InventoryJobTests
 	[Fact]
 	public void aPricedSkinTheMarketDoesNotListKeepsItsPrice()
 	{
-		Harness.web();
 		Harness.start();
 		Engine.Run(3);
 		Skin priced = JobUi.add("AK-47", "Nothing", SkinRarity.PINK, 20);
@@ -150,7 +147,6 @@ public class InventoryJobTests
 	[Fact]
 	public void aSkinIsRemovedOnlyAfterYes()
 	{
-		Harness.web();
 		Harness.start();
 		Engine.Run(3);
 		Skin s = JobUi.add("MP9", "Deadly Poison", SkinRarity.BLUE);
@@ -174,7 +170,6 @@ public class InventoryJobTests
 	[Fact]
 	public void theJackpotDepositTakesFivePricedSkinsUpToTheMaximumBet()
 	{
-		Harness.web();
 		Harness.start();
 		Engine.Run(3);
 		Inventory inv = Inventory.getInstance();

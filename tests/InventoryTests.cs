@@ -9,7 +9,6 @@ public class InventoryTests
 	[Fact]
 	public void savedSkinsLoadBackInANewInventory()
 	{
-		Harness.web();
 		string data = Harness.start();
 		Inventory.getInstance().addSkin(new Skin("AK-47", "Redline", SkinRarity.PINK, SkinCondition.FIELD_TESTED, true, false, "phoenix", 4.2f));
 
@@ -22,7 +21,6 @@ public class InventoryTests
 	[Fact]
 	public void aTypeOutsideTheSaveListIsRefused()
 	{
-		Harness.web();
 		string data = Harness.start();
 		using(FileStream fs = File.Create(Path.Combine(data, "eq.save")))
 			new BinaryFormatter().Serialize(fs, new ArrayList { "AK-47" });

@@ -17,7 +17,6 @@ public class JackpotTests
 	/// The jackpot tab opened once the jackpot server has answered; the lobby under it.
 	static JackpotManager lobby()
 	{
-		Harness.web();
 		Harness.start();
 		Engine.Run(3);
 		TabManager.getInstance().openJackpotTab();
@@ -28,7 +27,6 @@ public class JackpotTests
 	[Fact]
 	public void theTabOpensWithServedOrLocalSkinsElseStaysClosedOrAtTheDailyLimit()
 	{
-		Harness.web();
 		string data = Harness.start();
 		TabManager tabs = TabManager.getInstance();
 		tabs.openJackpotTab(); // the server has not answered yet
@@ -137,7 +135,6 @@ public class JackpotTests
 	[Fact]
 	public void aWinPutsEveryStakedSkinIntoTheInventory()
 	{
-		Harness.web();
 		Harness.start();
 		Engine.Run(3);
 		TabManager.getInstance().openTab(TabManager.JACKPOT_DRAW);

@@ -39,7 +39,6 @@ public class OpeningTests
 	/// The game past its loading screen, which opens the menu after 2 s.
 	internal static void start(string platform = "editor")
 	{
-		Harness.web();
 		Harness.start(platform);
 		Engine.Run(2.1f);
 	}

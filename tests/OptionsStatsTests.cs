@@ -10,7 +10,6 @@ public class OptionsStatsTests
 	[Fact]
 	public void theStatsTabShowsTheCountsAndIsRebuiltOnEachOpening()
 	{
-		Harness.web();
 		Harness.start();
 		Engine.Run(3);
 		StatsManager stats = StatsManager.getInstance();
@@ -39,7 +38,6 @@ public class OptionsStatsTests
 	[Fact]
 	public void theSoundChoiceIsKeptAndShownByTheToggle()
 	{
-		Harness.web();
 		string data = Harness.start();
 		Assert.True(StatsManager.getInstance().soundtoggle.isOn);
 		StatsManager.getInstance().soundtoggle.isOn = false;
@@ -51,7 +49,6 @@ public class OptionsStatsTests
 	[Fact]
 	public void theReminderIsAskedOnceAndYesTurnsNotificationsOn()
 	{
-		Harness.web();
 		string data = Harness.start();
 		Engine.Run(3);
 		StatsManager.getInstance().checkNotification();
@@ -79,7 +76,6 @@ public class OptionsStatsTests
 	[Fact]
 	public void languageAndCurrencyChangeTheTextsAndPricesAndAreKept()
 	{
-		Harness.web();
 		string data = Harness.start();
 		Engine.Run(3);
 		Skin s = JobUi.add("AK-47", "Cartel", SkinRarity.PINK, 10);

@@ -38,7 +38,6 @@ public class StartupAdsTests
 	[Fact]
 	public void androidStartFetchesTheSettingsAndOffersTheUpdate()
 	{
-		Harness.web();
 		Harness.start("Android");
 		TabManager tabs = TabManager.getInstance();
 		Assert.True(tabs.loadingScreen.activeSelf);
@@ -62,7 +61,6 @@ public class StartupAdsTests
 	[Fact]
 	public void windowsTakesTheAdDelayAndTheXamlPageShowsInterstitials()
 	{
-		Harness.web();
 		Harness.start("WSAPlayerX86");
 		Engine.Run(3);
 		Assert.True(Harness.printed("Windows Banner: Ads Succeded"));
@@ -81,7 +79,6 @@ public class StartupAdsTests
 		Application.genuine = false;
 		try
 		{
-			Harness.web();
 			Harness.start();
 			Engine.Run(3);
 			Assert.True(Harness.printed("MessageBox: [Cheat suspicion] Modified application detected."));
@@ -147,7 +144,6 @@ public class StartupAdsTests
 	[Fact]
 	public void androidInterstitialsWaitTheDelayAndTakeTurns()
 	{
-		Harness.web();
 		Harness.start("Android");
 		Engine.Run(3);
 		since();
@@ -167,7 +163,6 @@ public class StartupAdsTests
 	[Fact]
 	public void purchasesShowPricesAndFailUnpaid()
 	{
-		Harness.web();
 		Harness.start();
 		Engine.Run(3);
 		TabManager.getInstance().openTab(TabManager.OPTIONS);
@@ -200,7 +195,6 @@ public class StartupAdsTests
 		Reign.InAppPurchaseManager.PurchasedIDs.Add("removeAds");
 		try
 		{
-			Harness.web();
 			Harness.start("WSAPlayerX86");
 			Engine.Run(3);
 			Assert.True(Harness.printed("Displaying ads: False"));
@@ -218,7 +212,6 @@ public class StartupAdsTests
 	[Fact]
 	public void platformObjectsTitlePaddingAndTheFlashingBadge()
 	{
-		Harness.web();
 		Harness.start("Android");
 		Engine.Run(3);
 		Assert.Equal("  Case Simulator", child(TabManager.getInstance().menu.transform, "title").GetComponent<Text>().text);

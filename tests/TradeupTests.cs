@@ -17,7 +17,6 @@ public class TradeupTests
 
 	static void start()
 	{
-		Harness.web();
 		Harness.start();
 		Engine.Run(3);
 	}
