@@ -17,6 +17,9 @@ public class InfoToast : MonoBehaviour {
 
 	public static void showToast(string text, float seconds) {
 		print("Toast: " + text);
+		// Inventory's Awake may toast before this component's Awake has run.
+		if(instance == null)
+			instance = GameObject.Find("InfoToast").GetComponent<InfoToast>();
 		instance.show(text, seconds);
 	}
 

@@ -112,8 +112,8 @@ public class Inventory : MonoBehaviour
     }
 
     /// <summary>
-    /// A missing file leaves skins as it was, an empty list on first load. Only IOException leads
-    /// to the backup copy.
+    /// A missing file leaves skins as it was, an empty list on first load. A file that cannot be
+    /// read or deserialized (IOException, SerializationException) leads to the backup copy.
     /// </summary>
     public void loadFromFile()
     {
@@ -130,7 +130,7 @@ public class Inventory : MonoBehaviour
                 }
             }
         }
-        catch (IOException ex)
+        catch (Exception ex) when (ex is IOException || ex is SerializationException)
         {
             Debug.LogError(ex.Message + " " + ex.StackTrace);
             InfoToast.showToast("Error while reading inventory from file. Backup created.", 3);
@@ -165,14 +165,10 @@ public class Inventory : MonoBehaviour
     {
         try
         {
-            // An empty list is never written, so the file on disk keeps its last contents.
-            if (skins.Count != 0)
-            {
-                BinaryFormatter bf = new BinaryFormatter();
-                FileStream fs = File.Create(path);
-                bf.Serialize(fs, skins);
-                fs.Close();
-            }
+            BinaryFormatter bf = new BinaryFormatter();
+            FileStream fs = File.Create(path);
+            bf.Serialize(fs, skins);
+            fs.Close();
         }
         catch (IsolatedStorageException ex)
         {

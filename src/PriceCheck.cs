@@ -55,8 +55,8 @@ public class PriceCheck : MonoBehaviour {
 					StatsManager.getInstance().addMoneyEarned(f);
 				}
 				skin.setPrice(f);
-				pricecallback(f);
 			}
+			pricecallback(f);
 
 			// A retry with the field tested condition reports that condition back so the shown
 			// condition matches the quoted price.
@@ -128,6 +128,7 @@ public class PriceCheck : MonoBehaviour {
 				if(Time.time-timeout > 6f) {
 					print("Connection timeout");
 					InfoToast.showToast("Can't connect to Steam servers", 2f);
+					www.Dispose();
 					www = null;
 					checkForRare(skin, pricecallback, true);
 					running = false;
@@ -170,6 +171,8 @@ public class PriceCheck : MonoBehaviour {
 		s = s.Replace("€", string.Empty);
 		// A price such as "12,--" becomes "12.00" before parsing.
 		s = s.Replace("--", "00");
+		// The dot groups thousands, as in "1.234,56€"; the comma is the decimal mark.
+		s = s.Replace(".", string.Empty);
 		s = s.Replace(",", ".");
 		s = s.Replace("€", string.Empty);
 		try {

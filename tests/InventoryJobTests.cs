@@ -127,6 +127,10 @@ public class InventoryJobTests
 		Engine.Run(3);
 		Assert.Equal("0.87 €", details.GetChild(9).GetComponent<Text>().text);
 		Assert.Equal(0.87f, StatsManager.getInstance().getFloat("money_earned"));
+		Engine.Run(2); // the market's spacing between queries
+		w.checkPrices(); // the same price again
+		Engine.Run(3);
+		Assert.False(w.loadingCircle.activeSelf);
 		Harness.start("editor", data);
 		Assert.Equal(0.87f, Inventory.getInstance().getSkins()[0].getPrice());
 	}
@@ -147,7 +151,7 @@ public class InventoryJobTests
 	[Fact]
 	public void aSkinIsRemovedOnlyAfterYes()
 	{
-		Harness.start();
+		string data = Harness.start();
 		Engine.Run(3);
 		Skin s = JobUi.add("MP9", "Deadly Poison", SkinRarity.BLUE);
 		JobUi.open(TabManager.INVENTORY);
@@ -165,6 +169,8 @@ public class InventoryJobTests
 		Assert.Equal("0/350 skins", GameObject.Find("counter").GetComponent<Text>().text);
 		Assert.False(w.window.activeSelf);
 		Assert.False(GameObject.Find("contracts").transform.GetChild(0).gameObject.activeSelf);
+		Harness.start("editor", data); // the emptied inventory was saved
+		Assert.Empty(Inventory.getInstance().getSkins());
 	}
 
 	[Fact]

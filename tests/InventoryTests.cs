@@ -24,9 +24,12 @@ public class InventoryTests
 		string data = Harness.start();
 		using(FileStream fs = File.Create(Path.Combine(data, "eq.save")))
 			new BinaryFormatter().Serialize(fs, new ArrayList { "AK-47" });
+		byte[] refused = File.ReadAllBytes(Path.Combine(data, "eq.save"));
+		Directory.CreateDirectory(Path.Combine(data, "backup"));
 
 		Harness.start("editor", data);
 		Assert.Empty(Inventory.getInstance().getSkins());
 		Assert.True(Harness.printed("Type not allowed in inventory file: System.Collections.ArrayList"));
+		Assert.Equal(refused, File.ReadAllBytes(Path.Combine(data, "backup", "eq.save")));
 	}
 }
