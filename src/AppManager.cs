@@ -103,7 +103,7 @@ public class AppManager : MonoBehaviour {
 
 public void analyzeAndroid(string text){
 	print ("CURRENT VERSION: "+Application.version);
-	Dictionary<string,object> temp = Json.Deserialize(text) as Dictionary<string, object>;
+	Dictionary<string,object> temp = Json.Deserialize(text) as Dictionary<string, object> ?? new Dictionary<string, object>();
 	if(temp.ContainsKey("newest_version") && temp.ContainsKey("newest_version_lore")){
 		string newestVersion = (string)temp["newest_version"];
 		string loreOfUpdate = (string)temp["newest_version_lore"];
@@ -132,7 +132,7 @@ public void analyzeAndroid(string text){
 
 public void analyzeWindows(string text){
 	print ("CURRENT VERSION: "+Application.version);
-	Dictionary<string,object> temp = Json.Deserialize(text) as Dictionary<string, object>;
+	Dictionary<string,object> temp = Json.Deserialize(text) as Dictionary<string, object> ?? new Dictionary<string, object>();
 	if(temp.ContainsKey("newest_version") && temp.ContainsKey("newest_version_lore")){
 		string newestVersion = (string)temp["newest_version"];
 		string loreOfUpdate = (string)temp["newest_version_lore"];

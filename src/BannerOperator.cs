@@ -68,8 +68,13 @@ public class BannerOperator : MonoBehaviour
 			return;
 
 		// Expects an "ads" list whose entries hold campaignID, date, lang, img_url and url as
-		// strings; other shapes throw a cast error.
+		// strings; text that is no JSON object or has no "ads" counts as no matching campaign.
 		var dict = Json.Deserialize(text) as Dictionary<string, object>;
+		if(dict == null || !dict.ContainsKey("ads"))
+		{
+			setReady(false);
+			return;
+		}
 		List<object> ads = new List<object>();
 		ads = (List<object>)dict["ads"];
 
@@ -110,9 +115,10 @@ public class BannerOperator : MonoBehaviour
 
 					print ("Preparing customAd image...");
 
-					// Every matching campaign starts a download; the last image to arrive is the
-					// one shown.
+					// The first matching campaign is the one shown, so its image, ID and URL
+					// belong together.
 					WebQuery.getInstance().downloadSprite(imgUrl, setImage, queryFailed, false);
+					break;
 				}
 			}
 		}
@@ -129,6 +135,8 @@ public class BannerOperator : MonoBehaviour
 		GetComponent<Image>().sprite = image;
 		GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
 		// The custom image replaces the network banner.
+		if(adhub == null)
+			adhub = AdHub.getInstance();
 		adhub.showBanner(false);
 
 		setReady(true);

@@ -62,6 +62,7 @@ public class WebQuery : MonoBehaviour
 				if(Time.time - time > 7)
 				{
 					print("Connection timeout - "+url);
+					www.Dispose();
 					www = null;
 					if(errorCallback != null)
 						errorCallback("internet not available");
@@ -132,14 +133,16 @@ public class WebQuery : MonoBehaviour
 			
 			if (www.error == null)
 			{
-				if(www.texture != null)
+				// Each read of www.texture makes a new texture, so it is read once.
+				Texture2D texture = www.texture;
+				if(texture != null)
 				{
 					Debug.Log("Image downloaded. Time: "+(Time.time - time));
 
-					Rect rec = new Rect(0,0, www.texture.width, www.texture.height);
+					Rect rec = new Rect(0,0, texture.width, texture.height);
 					// Pivot at the bottom-left corner and 1 pixel per unit, so the sprite size
 					// equals the texture size in units.
-					Sprite sprite = Sprite.Create(www.texture, rec, new Vector2(0,0), 1);
+					Sprite sprite = Sprite.Create(texture, rec, new Vector2(0,0), 1);
 
 					successCallback(sprite);
 				}

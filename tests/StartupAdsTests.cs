@@ -127,6 +127,28 @@ public class StartupAdsTests
 			Assert.True(Harness.printed("Analytics: GameAnalytics customAdClick 7"));
 			Assert.True(Harness.printed("OpenURL: http://www.studio.example/"));
 
+			// The image arrives while the banner has never been enabled.
+			Harness.start("Android");
+			GameObject unseen = new GameObject("unseenBanner");
+			unseen.SetActive(false);
+			unseen.AddComponent<Image>();
+			GameObject.Find("GameManager").GetComponent<AppManager>().bannerOperator = unseen.AddComponent<BannerOperator>();
+			Engine.Run(3);
+			Assert.True(Harness.printed("Custom ad successfully loaded."));
+			unseen.SetActive(true);
+			Assert.False(Harness.printed("Exception"));
+			Assert.False(Harness.printed("Ad: AdMob banner shown"));
+
+			// Settings without campaigns, or no JSON at all, leave the network banner.
+			foreach(string text in new[] { "{\"ad_delay\": 30}", "<html>Service unavailable</html>" })
+			{
+				File.WriteAllText(file, text);
+				Harness.start("Android");
+				Engine.Run(3);
+				Assert.False(Harness.printed("Exception"));
+				Assert.True(Harness.printed("Ad: AdMob banner shown"));
+			}
+
 			proxy.Address = new Uri("http://127.0.0.1:1");
 			Harness.start("Android");
 			Engine.Run(3);
