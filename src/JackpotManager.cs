@@ -135,8 +135,9 @@ public class JackpotManager : MonoBehaviour {
 			addBot(5);
 		}
 		yield return new WaitForSeconds (1);
-		// Tops the pool up to exactly 25 skins, then starts the draw with no extra bots.
-		if (getSkinsCount () < 25) {
+		// Tops the pool up to exactly 25 skins, then starts the draw with no extra bots. A player
+		// who joined meanwhile has started the draw already (fillBots).
+		if (getSkinsCount () < 25 && !joined) {
 			addBot (25 - getSkinsCount ());
 			List<JackpotBot> emptyList = new List<JackpotBot>();
 			StartCoroutine (startJackpot (emptyList));

@@ -112,6 +112,8 @@ public class JackpotTests
 		jackpot.joinToPool();
 		Assert.True(Harness.printed("Toast: Your deposit is too cheap. Minimum: 10€"));
 		Assert.False(jackpot.joined);
+		Engine.Run(13.5f); // the player joins while the ending phase waits
+		Assert.True(Harness.printed("Jackpot: ending phase"));
 
 		eq.addToJackpotList(second);
 		jackpot.joinToPool();
@@ -123,6 +125,7 @@ public class JackpotTests
 		Engine.Run(25);
 		Assert.True(TabManager.getInstance().jackpotDraw.activeSelf);
 		Assert.True(jackpot.getSkinsCount() >= 25);
+		Assert.Single(Harness.output, "Toast: The draw is starting!");
 		Assert.Empty(eq.getSkins());
 		Engine.Run(10.5f);
 		Assert.True(Harness.printed("MessageBox: [] Rich won the jackpot."));
