@@ -186,9 +186,9 @@ public class CaseManager : MonoBehaviour {
 	
 	public Case getRandomCase(){
 		// The int overload of Random.Range leaves out its upper bound. With 25 cases this is
-		// Range(0, 21), so indices 0 to 20 can be drawn. That range includes the mystery case and
-		// the first two souvenir packages, and leaves out the last four.
-		Case c = cases[Random.Range(0, (cases.Count-4))];
+		// Range(1, 19), so only the regular cases 1 to 18 can be drawn: the mystery case at 0 and
+		// the six souvenir packages at the end are left out.
+		Case c = cases[Random.Range(1, (cases.Count-6))];
 		return c;
 	}
 	

@@ -58,7 +58,7 @@ public class Inventory : MonoBehaviour
 
     /// <summary>
     /// The PlayerPrefs flag is set by saveToFile after an IsolatedStorageException, and it pins
-    /// later runs to persistentDataPath. On that branch backupPath stays null.
+    /// later runs to persistentDataPath, with the backup beside it as in the editor.
     /// </summary>
     void Awake()
     {
@@ -66,6 +66,7 @@ public class Inventory : MonoBehaviour
         if (PlayerPrefs.HasKey(emergencyPathLabel))
         {
             path = Application.persistentDataPath + "/eq.save";
+            backupPath = Application.persistentDataPath + "/backup/eq.save";
             Debug.LogWarning("Using emergency path");
         }
         else if (Application.isEditor)
