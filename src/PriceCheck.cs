@@ -147,8 +147,10 @@ public class PriceCheck : MonoBehaviour {
 				yield return new WaitForSeconds(0.2f);
 				if(!changedCondition) {
 					// On a request error it retries once with the field tested condition; the
-					// retry's own flag stops further retries.
+					// retry's own flag stops further retries, and the retry clears running itself.
 					StartCoroutine(checkPrice(skin, pricecallback, conditionCallback, true));
+					www.Dispose();
+					yield break;
 				} else {
 					pricecallback(skin.getPrice());
 				}

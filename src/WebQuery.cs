@@ -9,7 +9,8 @@ using System.Collections.Generic;
 /// </summary>
 public class WebQuery : MonoBehaviour
 {
-	bool running = false;
+	// The requests under way, counted from the call that starts each one.
+	int running = 0;
 	// Use this for initialization
 	void Start ()
 	{
@@ -27,30 +28,29 @@ public class WebQuery : MonoBehaviour
 	/// </summary>
 	public void sendQuery(string url, Action<string> successCallback, Action<string> errorCallback, bool blockMultiTask)
 	{
-		if(blockMultiTask && running)
+		if(blockMultiTask && running > 0)
 		{
 			print("Skipping query...");
 			return;
 		}
+		running++;
 		StartCoroutine(webCoroutine(url, successCallback, errorCallback, blockMultiTask));
 	}
 
 	public void downloadSprite(string url, Action<Sprite> successCallback, Action<string> errorCallback, bool blockMultiTask)
 	{
-		if(blockMultiTask && running)
+		if(blockMultiTask && running > 0)
 		{
 			print("Skipping query...");
 			return;
 		}
+		running++;
 		StartCoroutine(downloadImage(url, successCallback, errorCallback, blockMultiTask));
 	}
 
 	IEnumerator webCoroutine(string url, Action<string> successCallback, Action<string> errorCallback, bool blockMultiTask)
 	{
 		yield return new WaitForSeconds(0.01f); //so queries don't override others
-		// Set only after the first wait, so two calls in the same frame both pass the running
-		// check.
-		running = true;
 		if(Application.internetReachability != NetworkReachability.NotReachable)
 		{
 			float time = Time.time;
@@ -66,7 +66,7 @@ public class WebQuery : MonoBehaviour
 					www = null;
 					if(errorCallback != null)
 						errorCallback("internet not available");
-					running = false;
+					running--;
 					yield break;
 				}
 				yield return null;
@@ -89,14 +89,14 @@ public class WebQuery : MonoBehaviour
 			}
 			www.Dispose();
 			www = null;
-			running = false;
+			running--;
 		}
 		else
 		{
 			Debug.Log("Query fail. Internet is not available.");
 			if(errorCallback != null)
 				errorCallback("internet not available");
-			running = false;
+			running--;
 		}
 	}
 
@@ -108,7 +108,6 @@ public class WebQuery : MonoBehaviour
 	{	
 		yield return new WaitForSeconds(0.01f);
 		print("Downloading image from "+url);
-		running = true;
 		if(Application.internetReachability != NetworkReachability.NotReachable)
 		{
 			float time = Time.time;
@@ -123,7 +122,7 @@ public class WebQuery : MonoBehaviour
 					www = null;
 					if(errorCallback != null)
 						errorCallback("internet not available");
-					running = false;
+					running--;
 					yield break;
 				}
 				yield return null;
@@ -161,14 +160,14 @@ public class WebQuery : MonoBehaviour
 			}
 			www.Dispose();
 			www = null;
-			running = false;
+			running--;
 		}
 		else
 		{
 			Debug.Log("Query fail. Internet is not available.");
 			if(errorCallback != null)
 				errorCallback("internet not available");
-			running = false;
+			running--;
 		}
 	}
 }
