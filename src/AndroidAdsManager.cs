@@ -67,6 +67,9 @@ public class AndroidAdsManager
 
 	private void RequestInterstitial()
 	{
+		// The previous ad, shown or missed, is released before a new one is made.
+		if(interstitial != null)
+			interstitial.Destroy();
 		interstitial = new InterstitialAd("YOUR_ADMOB_INTERSTITIAL_UNIT_ID");
 		interstitial.LoadAd(createAdRequest());
 	}
@@ -255,11 +258,12 @@ public class AndroidAdsManager
 	}
 
 	/// <summary>
-	/// Grants the reward whatever success reports.
+	/// Grants the reward only when the video reports success.
 	/// </summary>
 	public void OnV4VCResult(bool success, string currencyName, int currencyAwarded)
 	{
 		Debug.Log("OnV4VCResult WAS JUST TRIGGERED.");
-		MysteryOpeningPrepare.getInstance().reward();
+		if(success)
+			MysteryOpeningPrepare.getInstance().reward();
 	}
 }

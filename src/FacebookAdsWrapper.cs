@@ -30,6 +30,9 @@ public class FacebookAdsWrapper : MonoBehaviour
 
 	public void LoadInterstitial()
 	{
+		// The previous ad, shown or missed, is released before a new one is made.
+		if(this.interstitial != null)
+			this.interstitial.Dispose();
 		this.interstitial = new InterstitialAd("YOUR_FB_PLACEMENT_ID");
 
 		// Register for ad events

@@ -27,5 +27,12 @@ namespace AudienceNetwork
 		{
 			Engine.Print("Ad: Facebook interstitial shown");
 		}
+
+		/// <summary>Releases the ad; it reports nothing more.</summary>
+		public void Dispose()
+		{
+			InterstitialAdDidLoad = null;
+			InterstitialAdDidFailWithError = null;
+		}
 	}
 }

@@ -87,5 +87,11 @@ namespace GoogleMobileAds.Api
 			loaded = null;
 			Engine.Print("Ad: AdMob interstitial shown");
 		}
+
+		/// <summary>Releases the ad; it can no longer be shown.</summary>
+		public void Destroy()
+		{
+			loaded = null;
+		}
 	}
 }
