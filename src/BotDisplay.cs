@@ -32,7 +32,7 @@ public class BotDisplay : MonoBehaviour
 		float targetMin = Mathf.Min(0, -(transform.childCount*130) + 250);
 		rt.offsetMin = new Vector2(rt.offsetMin.x, targetMin);
 		print("Adding bot " + bot.getNick() + " to panel");
-		GameObject panel = (GameObject)Instantiate(panelExample);
+		GameObject panel = Instantiate(panelExample);
 		panel.transform.SetParent(transform);
 		// Index 1 puts the newest panel right after the template, at the top of the list.
 		panel.transform.SetSiblingIndex(1);
@@ -42,7 +42,7 @@ public class BotDisplay : MonoBehaviour
 		GameObject itemSkel = panel.transform.GetChild(2).GetChild(0).gameObject; // skel
 		foreach(Skin skin in bot.skins)
 		{
-			GameObject itemPanel = (GameObject)Instantiate(itemSkel);
+			GameObject itemPanel = Instantiate(itemSkel);
 			itemPanel.transform.SetParent(panel.transform.GetChild(2));
 			itemPanel.transform.localScale = Vector3.one;
 			itemPanel.GetComponent<Image>().sprite = skin.getImage();

@@ -70,7 +70,7 @@ public class Case
                         .download((string) currentSkin["imgsrc"], tmpSkin.getID());
                 }
 
-                if (AppManager.testMode && (int) tmpSkin.getSkinRarity() >= (int) SkinRarity.VIOLET)
+                if (AppManager.testMode && tmpSkin.getSkinRarity() >= SkinRarity.VIOLET)
                 {
                     tmpSkin.setCondition(BotCreator.getRandomCondition());
                     pomoc += tmpSkin.getQueryURL() + "\n";

@@ -26,7 +26,7 @@ public class CustomDropdownList : MonoBehaviour {
 		GameObject original = panel.transform . GetChild (0) . gameObject;
 		int count = 0;
 		foreach(ListItem item in items) {
-			GameObject panelItem = Instantiate(original) as GameObject;
+			GameObject panelItem = Instantiate(original);
 			panelItem.transform.SetParent (transform . GetChild(2));
 			panelItem.transform.GetChild (0) . GetComponent<Text>().text = item.title;
 			panelItem.transform.localScale = Vector3.one;

@@ -71,7 +71,7 @@ public class InventorySupplier : MonoBehaviour {
 	}
 
 	public void sortByQuality() {
-		order(SortType.QUALITY, getButtons().OrderByDescending(b => (int)b.getSkin().getSkinRarity()));
+		order(SortType.QUALITY, getButtons().OrderByDescending(b => b.getSkin().getSkinRarity()));
 	}
 
 	public void sortByName() {

@@ -52,7 +52,7 @@ public class JackpotDraw : MonoBehaviour
 		// below is tuned to stop there, so change the two together.
 		for(int i = 0; i < 35; i++)
 		{
-			GameObject obj = (GameObject)Instantiate(example);
+			GameObject obj = Instantiate(example);
 			obj.transform.SetParent(example.transform.parent);
 			obj.name = "avatar_" + i;
 			string botID = chances[random.Next(0, chances.Count)];

@@ -405,7 +405,7 @@ public class JackpotManager : MonoBehaviour {
 		poolCircle.transform.GetChild (0).GetChild (1).GetComponent<Text> ().text = "~" + CurrencyManager.getPrice(getPoolValue()) + CurrencyManager.getSign();
 
 		Image slider = poolCircle.transform.GetChild (0) . GetComponent<Image>();
-		float newValue = (float) val / (float) poolSize;
+		float newValue = (float) val / poolSize;
 		// When the ring would shrink, for example after a reset, it jumps to empty and animates up
 		// from there.
 		if (slider.fillAmount > newValue)

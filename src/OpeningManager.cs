@@ -84,7 +84,7 @@ public class OpeningManager : MonoBehaviour {
 				}
 			}
 
-			GameObject skinEntry = Instantiate(pattern) as GameObject;
+			GameObject skinEntry = Instantiate(pattern);
 			skinEntry.transform.SetParent(transform.GetChild(0).GetChild(0));
 			skinEntry.name = "skin_"+i;
 			ItemFrame frame = skinEntry.GetComponent<ItemFrame>();
@@ -138,7 +138,7 @@ public class OpeningManager : MonoBehaviour {
 
 		// Range arguments are reversed, which still gives a value between -1300 and -1100, so the
 		// stop point varies slightly inside the drop entry.
-		int targetY = (int)Random.Range(-1100, -1300);
+		int targetY = Random.Range(-1100, -1300);
 
 		RectTransform rect = transform.GetChild(0).GetChild(0).gameObject.GetComponent<RectTransform>();
 		rect.anchoredPosition = new Vector2(5250, 0f);

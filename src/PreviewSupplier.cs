@@ -29,7 +29,7 @@ public class PreviewSupplier : MonoBehaviour {
 		}
 
 		if(cs.knifeType != KnifeType.NO_KNIVES) {
-			GameObject skinEntry = Instantiate(skinPrefab) as GameObject;
+			GameObject skinEntry = Instantiate(skinPrefab);
 			skinEntry.transform.SetParent(gameObject.transform);
 			skinEntry.name = "knife";
 			ItemFrame frame = skinEntry.GetComponent<ItemFrame>();
@@ -42,7 +42,7 @@ public class PreviewSupplier : MonoBehaviour {
 		}
 
 		foreach(Skin skin in cs.getSkins()) {
-			GameObject skinEntry = Instantiate(skinPrefab) as GameObject;
+			GameObject skinEntry = Instantiate(skinPrefab);
 			skinEntry.transform.SetParent(gameObject.transform);
 			skinEntry.name = "skin_"+skin.getID();
 			ItemFrame frame = skinEntry.GetComponent<ItemFrame>();

@@ -104,7 +104,7 @@ public class ResultsManager : MonoBehaviour {
 	public void share() {
 		ShareDrop.getInstance().share(dropped);
 		// Logs the enum's underlying value as the event's number.
-		AnalyticsWrapper.logEvent("shareClicked", (float)dropped.getSkinRarity().GetHashCode());
+		AnalyticsWrapper.logEvent("shareClicked", dropped.getSkinRarity().GetHashCode());
 	}
 
 	/**

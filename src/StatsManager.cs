@@ -122,7 +122,7 @@ public class StatsManager : MonoBehaviour {
         PlayerPrefs.Save();
         // The enum's hash code is sent as the event value, which for an enum is its underlying
         // number.
-        AnalyticsWrapper.logEvent("contractCreated", (float)r.GetHashCode());
+        AnalyticsWrapper.logEvent("contractCreated", r.GetHashCode());
     }
 
     public int getDroppedByRarity(SkinRarity r) {

@@ -47,7 +47,7 @@ public class TradeupManager : MonoBehaviour {
             {
                 if (skins[0].getSkin().getSkinRarity() != button.getSkin().getSkinRarity())
                 {
-                    MsgBox.Show(0, "You can create contract only from skins with the same rarity.", "Wrong rarity", (DialogResultMethod)click, false);
+                    MsgBox.Show(0, "You can create contract only from skins with the same rarity.", "Wrong rarity", click, false);
                     return;
 
                 }
@@ -55,11 +55,11 @@ public class TradeupManager : MonoBehaviour {
                 {
                     if (skins[0].getSkin().isStatTrak())
                     {
-                        MsgBox.Show(0, "You cant add non-stattrak skin to stattrak contract", "Wrong type", (DialogResultMethod)click, false);
+                        MsgBox.Show(0, "You cant add non-stattrak skin to stattrak contract", "Wrong type", click, false);
                     }
                     else
                     {
-                        MsgBox.Show(0, "You cant add stattrak skin to non-stattrak contract", "Wrong type", (DialogResultMethod)click, false);
+                        MsgBox.Show(0, "You cant add stattrak skin to non-stattrak contract", "Wrong type", click, false);
                     }
                     return;
 
@@ -68,11 +68,11 @@ public class TradeupManager : MonoBehaviour {
                 {
                     if (skins[0].getSkin().isSouvenir())
                     {
-                        MsgBox.Show(0, "You cant add non-souvenir skin to souvenir contract", "Wrong type", (DialogResultMethod)click, false);
+                        MsgBox.Show(0, "You cant add non-souvenir skin to souvenir contract", "Wrong type", click, false);
                     }
                     else
                     {
-                        MsgBox.Show(0, "You cant add souvenir skin to non-souvenir contract", "Wrong type", (DialogResultMethod)click, false);
+                        MsgBox.Show(0, "You cant add souvenir skin to non-souvenir contract", "Wrong type", click, false);
                     }
                     return;
 
@@ -108,7 +108,7 @@ public class TradeupManager : MonoBehaviour {
                 player.playContract(1);
             } else
             {
-                MsgBox.Show(0, translator.getTranslation(Strings.CONTRACT_FULL_INFO), translator.getTranslation(Strings.CONTRACT_FULL), (DialogResultMethod)click, false);
+                MsgBox.Show(0, translator.getTranslation(Strings.CONTRACT_FULL_INFO), translator.getTranslation(Strings.CONTRACT_FULL), click, false);
 
             }
         }
@@ -199,7 +199,7 @@ public class TradeupManager : MonoBehaviour {
             c.createList();
             Skin found = c.getSkinByRarity(newRarity);
             if (found == null) {
-                MsgBox.Show(0, translator.getTranslation(Strings.NO_HIGHER_TIER), translator.getTranslation(Strings.ERROR), (DialogResultMethod)click, false);
+                MsgBox.Show(0, translator.getTranslation(Strings.NO_HIGHER_TIER), translator.getTranslation(Strings.ERROR), click, false);
                 return;
             }
             Skin newSkin = new Skin(found);
@@ -220,7 +220,7 @@ public class TradeupManager : MonoBehaviour {
         {
             clearAll();
             
-            MsgBox.Show(0, "There aren't 10 items for tradeup.", "Error", (DialogResultMethod)click, false);
+            MsgBox.Show(0, "There aren't 10 items for tradeup.", "Error", click, false);
         }
     }
 
