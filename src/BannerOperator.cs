@@ -75,8 +75,7 @@ public class BannerOperator : MonoBehaviour
 			setReady(false);
 			return;
 		}
-		List<object> ads = new List<object>();
-		ads = (List<object>)dict["ads"];
+		List<object> ads = (List<object>)dict["ads"];
 
 		// Dates compare as day/month text such as "05/11", so a campaign matches on that day every
 		// year.

@@ -48,8 +48,7 @@ public class Case
         if (skins.Count == 0)
         {
             var dict = Json.Deserialize(skinsRawInfo.text) as Dictionary<string, System.Object>;
-            List<object> weapons = new List<object>();
-            weapons = (List<object>) dict["weapons"];
+            List<object> weapons = (List<object>) dict["weapons"];
             for (int i = 0; i < weapons.Count; i++)
             {
                 Dictionary<string, System.Object> currentSkin = (Dictionary<string, System.Object>) weapons[i];
@@ -133,8 +132,7 @@ public class Case
         }
 
         int rnd = UnityEngine.Random.Range(0, sorted[r].Count);
-        Skin s = sorted[r][rnd];
-        return s;
+        return sorted[r][rnd];
     }
 
     /// <summary>

@@ -188,8 +188,7 @@ public class CaseManager : MonoBehaviour {
 		// The int overload of Random.Range leaves out its upper bound. With 25 cases this is
 		// Range(1, 19), so only the regular cases 1 to 18 can be drawn: the mystery case at 0 and
 		// the six souvenir packages at the end are left out.
-		Case c = cases[Random.Range(1, (cases.Count-6))];
-		return c;
+		return cases[Random.Range(1, (cases.Count-6))];
 	}
 	
 	public Sprite getHolder(SkinRarity r){

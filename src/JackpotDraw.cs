@@ -21,13 +21,12 @@ public class JackpotDraw : MonoBehaviour
 
 	public JackpotBot getBotByID(List<JackpotBot> list, string id)
 	{
-		JackpotBot found = null;
 		for(int i = 0; i < list.Count; i++)
 		{
 			if(list[i].getID() == id)
 				return list[i];
 		}
-		return found;
+		return null;
 	}
 
 	public void startDraw(List<JackpotBot> bots)

@@ -120,9 +120,8 @@ public class JackpotItemsQuery : MonoBehaviour
 
 	public void processSkinList(Dictionary<string, object> json, string listName)
 	{
-		List<object> list = new List<object>();
 		// Throws if the key is missing or does not hold a list.
-		list = (List<object>) json[listName];
+		List<object> list = (List<object>) json[listName];
 		print(list.Count);
 		for(int i = 0; i < list.Count; i++)
 		{
@@ -135,8 +134,7 @@ public class JackpotItemsQuery : MonoBehaviour
 				if(sDict.ContainsKey("value"))
 				{
 					// Invariant culture keeps the decimal point stable whatever the device locale.
-					double sVal = System.Convert.ToDouble(sDict["value"], System.Globalization.CultureInfo.InvariantCulture);
-					price = (float)sVal;
+					price = (float)System.Convert.ToDouble(sDict["value"], System.Globalization.CultureInfo.InvariantCulture);
 				}
 				// Converted before convertSkin, so the reserve range there applies to the
 				// converted price.

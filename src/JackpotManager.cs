@@ -428,8 +428,7 @@ public class JackpotManager : MonoBehaviour {
 
 		
 
-		string s1 =  "~" + CurrencyManager.getPrice(value) + CurrencyManager.getSign();
-		poolCircle.transform.GetChild (0).GetChild (1).GetComponent<Text> ().text = s1;
+		poolCircle.transform.GetChild (0).GetChild (1).GetComponent<Text> ().text = "~" + CurrencyManager.getPrice(value) + CurrencyManager.getSign();
 	}
 
 	public int getBotsCount() {

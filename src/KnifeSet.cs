@@ -26,8 +26,7 @@ public class KnifeSet
         if (skins.Count == 0)
         {
             var dict = Json.Deserialize(skinsRawInfo.text) as Dictionary<string, System.Object>;
-            List<object> weapons = new List<object>();
-            weapons = (List<object>) dict["weapons"];
+            List<object> weapons = (List<object>) dict["weapons"];
             for (int i = 0; i < weapons.Count; i++)
             {
                 Dictionary<string, System.Object> currentSkin = (Dictionary<string, System.Object>) weapons[i];

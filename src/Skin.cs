@@ -330,8 +330,7 @@ public class Skin
 
     public Sprite getImage()
     {
-        Sprite s;
-        s = Resources.Load<Sprite>("SkinData/skins/" + getID());
+        Sprite s = Resources.Load<Sprite>("SkinData/skins/" + getID());
         if (s == null)
         {
             Debug.Log("sprite to null");

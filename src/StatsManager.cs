@@ -192,9 +192,8 @@ public class StatsManager : MonoBehaviour {
     /// </summary>
     public bool isTutorialCompleted() {
         if (tempTut) return true;
-        var temp = getBool(tutorial);
-        tempTut = temp;
-        return temp;
+        tempTut = getBool(tutorial);
+        return tempTut;
     }
     public void setTutorialCompleted() {
         setBool(tutorial, true);
