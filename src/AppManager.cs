@@ -103,22 +103,22 @@ public class AppManager : MonoBehaviour {
 
 public void analyzeAndroid(string text){
 	print ("CURRENT VERSION: "+Application.version);
-	Dictionary<string,object> temp = Json.Deserialize(text) as Dictionary<string, object> ?? new Dictionary<string, object>();
-	if(temp.ContainsKey("newest_version") && temp.ContainsKey("newest_version_lore")){
-		string newestVersion = (string)temp["newest_version"];
-		string loreOfUpdate = (string)temp["newest_version_lore"];
+	Dictionary<string,object> settings = Json.Deserialize(text) as Dictionary<string, object> ?? new Dictionary<string, object>();
+	if(settings.ContainsKey("newest_version") && settings.ContainsKey("newest_version_lore")){
+		string newestVersion = (string)settings["newest_version"];
+		string loreOfUpdate = (string)settings["newest_version_lore"];
 		checkVersion(newestVersion, loreOfUpdate);
 	}
 	
-	if(temp.ContainsKey("ad_delay")){
+	if(settings.ContainsKey("ad_delay")){
 		// MiniJSON gives numbers with a fraction as double and whole numbers as long; both convert.
-		float delay = Convert.ToSingle(temp["ad_delay"]);
+		float delay = Convert.ToSingle(settings["ad_delay"]);
 		AdHub.getInstance().setAdDelay(delay);
 	}
-	if(temp.ContainsKey("fb_network")){
+	if(settings.ContainsKey("fb_network")){
 		// fb_network must be a whole number. Values below 1 set it to false; 1 or more set it to
 		// true.
-		long number = (long)temp["fb_network"];
+		long number = (long)settings["fb_network"];
 		if(number < 1){
 			fbNetwork = false;
 		}else{
@@ -132,15 +132,15 @@ public void analyzeAndroid(string text){
 
 public void analyzeWindows(string text){
 	print ("CURRENT VERSION: "+Application.version);
-	Dictionary<string,object> temp = Json.Deserialize(text) as Dictionary<string, object> ?? new Dictionary<string, object>();
-	if(temp.ContainsKey("newest_version") && temp.ContainsKey("newest_version_lore")){
-		string newestVersion = (string)temp["newest_version"];
-		string loreOfUpdate = (string)temp["newest_version_lore"];
+	Dictionary<string,object> settings = Json.Deserialize(text) as Dictionary<string, object> ?? new Dictionary<string, object>();
+	if(settings.ContainsKey("newest_version") && settings.ContainsKey("newest_version_lore")){
+		string newestVersion = (string)settings["newest_version"];
+		string loreOfUpdate = (string)settings["newest_version_lore"];
 		checkVersion(newestVersion, loreOfUpdate);
 	}
 	
-	if(temp.ContainsKey("ad_delay")){
-		float delay = Convert.ToSingle(temp["ad_delay"]);
+	if(settings.ContainsKey("ad_delay")){
+		float delay = Convert.ToSingle(settings["ad_delay"]);
 		AdHub.getInstance().setAdDelay(delay);
 	}
 	bannerOperator.analyzeAds(text);

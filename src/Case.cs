@@ -44,7 +44,7 @@ public class Case
     /// </summary>
     public void createList()
     {
-        string pomoc = string.Empty;
+        string queryURLs = string.Empty;
         if (skins.Count == 0)
         {
             var dict = Json.Deserialize(skinsRawInfo.text) as Dictionary<string, System.Object>;
@@ -52,27 +52,27 @@ public class Case
             for (int i = 0; i < weapons.Count; i++)
             {
                 Dictionary<string, System.Object> currentSkin = (Dictionary<string, System.Object>) weapons[i];
-                string weap = (string) currentSkin["weapon"];
-                string skn = (string) currentSkin["skin"];
+                string weapon = (string) currentSkin["weapon"];
+                string skinName = (string) currentSkin["skin"];
                 // MiniJSON returns whole numbers boxed as long, so the value is unboxed to long
                 // before narrowing; casting the object straight to int throws
                 // InvalidCastException.
-                int rtt = (int) (long) currentSkin["rarity"];
-                Skin tmpSkin = new Skin(weap, skn, rtt, this);
+                int rarity = (int) (long) currentSkin["rarity"];
+                Skin skin = new Skin(weapon, skinName, rarity, this);
 
-                skins.Add(tmpSkin);
-                manager.addSkinToGlobalList(tmpSkin.getID(), this);
+                skins.Add(skin);
+                manager.addSkinToGlobalList(skin.getID(), this);
                 if (DOWNLOAD_IMAGES)
                 {
                     GameObject.Find("GameManager")
                         .GetComponent<SkinDownloader>()
-                        .download((string) currentSkin["imgsrc"], tmpSkin.getID());
+                        .download((string) currentSkin["imgsrc"], skin.getID());
                 }
 
-                if (AppManager.testMode && tmpSkin.getSkinRarity() >= SkinRarity.VIOLET)
+                if (AppManager.testMode && skin.getSkinRarity() >= SkinRarity.VIOLET)
                 {
-                    tmpSkin.setCondition(BotCreator.getRandomCondition());
-                    pomoc += tmpSkin.getQueryURL() + "\n";
+                    skin.setCondition(BotCreator.getRandomCondition());
+                    queryURLs += skin.getQueryURL() + "\n";
                 }
 
 
@@ -95,7 +95,7 @@ public class Case
             }
 
             if (AppManager.testMode)
-                Debug.Log(pomoc);
+                Debug.Log(queryURLs);
         }
     }
 

@@ -31,11 +31,11 @@ public class CustomDropdownList : MonoBehaviour {
 			panelItem.transform.GetChild (0) . GetComponent<Text>().text = item.title;
 			panelItem.transform.localScale = Vector3.one;
 			// Copies the loop index so each listener keeps its own value instead of sharing count.
-			int pom = count;
+			int index = count;
 			
 			EventTrigger touch = panelItem.GetComponent<EventTrigger>();
 			touch.delegates [0].callback.RemoveAllListeners();
-			touch.delegates[0].callback.AddListener(eventdata => { OnItemClicked(pom); });
+			touch.delegates[0].callback.AddListener(eventdata => { OnItemClicked(index); });
 			
 			count++;
 		}

@@ -187,12 +187,12 @@ public class Inventory : MonoBehaviour
     /// <summary>
     /// Produces XML rooted at SkinList, with each item as a Skin element under Skins.
     /// </summary>
-    public string serializeSkins(InventoryWrap skin)
+    public string serializeSkins(InventoryWrap wrap)
     {
         XmlSerializer serializer = new XmlSerializer(typeof(InventoryWrap));
         using (StringWriter textWriter = new StringWriter())
         {
-            serializer.Serialize(textWriter, skin);
+            serializer.Serialize(textWriter, wrap);
             return textWriter.ToString();
         }
     }

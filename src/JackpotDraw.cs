@@ -70,12 +70,12 @@ public class JackpotDraw : MonoBehaviour
 			}
 		}
 		example.SetActive(false);
-		int ruletkaDlugosc = UnityEngine.Random.Range(-1100,-1300);
-		GameObject ini = transform.GetChild(0).GetChild(0).gameObject;
-		RectTransform rt = ini.GetComponent<RectTransform>();
+		int targetX = UnityEngine.Random.Range(-1100,-1300);
+		GameObject avatarStrip = transform.GetChild(0).GetChild(0).gameObject;
+		RectTransform rt = avatarStrip.GetComponent<RectTransform>();
 		rt.anchoredPosition = new Vector2(5250, 0);
 		SoundPlayer.getInstance().playOpening();
-		LeanTween.move(rt, new Vector3(ruletkaDlugosc, 0f, 0f), 9f).setEase(LeanTweenType.easeOutQuad);
+		LeanTween.move(rt, new Vector3(targetX, 0f, 0f), 9f).setEase(LeanTweenType.easeOutQuad);
 		// Fires 1 second after the 9 second spin ends, so the strip has stopped before the result
 		// shows.
 		LeanTween.delayedCall(10, end);
@@ -169,8 +169,8 @@ public class JackpotDraw : MonoBehaviour
 
 	public float getChanceForBot(JackpotBot bot)
 	{
-		float tmp = (bot.getSkinsValue()/poolValue) * 100;
+		float percent = (bot.getSkinsValue()/poolValue) * 100;
 		// Returns a whole percent. A poolValue of 0 gives NaN or infinity.
-		return Mathf.Round(tmp) * 100 / 100;
+		return Mathf.Round(percent) * 100 / 100;
 	}
 }

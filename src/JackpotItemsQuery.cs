@@ -38,12 +38,12 @@ public class JackpotItemsQuery : MonoBehaviour
 		float playerValue = Inventory.getInstance().getInventoryValue();
 		// The requested count of expensive items follows the player's inventory value. 1000 gives
 		// 3, 260 gives 1 because of the floor below, and the result is capped at 23.
-		int tmp = Mathf.RoundToInt(playerValue/300);
-		if(tmp == 0 && playerValue > 250)
-			tmp = 1;
-		if(tmp > 23)
-			tmp = 23;
-		string targetURL = url + tmp;
+		int expensiveCount = Mathf.RoundToInt(playerValue/300);
+		if(expensiveCount == 0 && playerValue > 250)
+			expensiveCount = 1;
+		if(expensiveCount > 23)
+			expensiveCount = 23;
+		string targetURL = url + expensiveCount;
 		WebQuery.getInstance().sendQuery(targetURL, parseSkins, errorHandler, false);
 	}
 

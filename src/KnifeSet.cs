@@ -22,7 +22,7 @@ public class KnifeSet
     /// </summary>
     public void createList()
     {
-        string pomoc = string.Empty;
+        string queryURLs = string.Empty;
         if (skins.Count == 0)
         {
             var dict = Json.Deserialize(skinsRawInfo.text) as Dictionary<string, System.Object>;
@@ -30,39 +30,39 @@ public class KnifeSet
             for (int i = 0; i < weapons.Count; i++)
             {
                 Dictionary<string, System.Object> currentSkin = (Dictionary<string, System.Object>) weapons[i];
-                string skn = (string) currentSkin["skin"];
+                string skinName = (string) currentSkin["skin"];
 
-                if (skn == "★")
+                if (skinName == "★")
                     continue;
-                Skin tmpSkin = new Skin(knifeName, skn, SkinRarity.GOLD);
+                Skin skin = new Skin(knifeName, skinName, SkinRarity.GOLD);
 
-                if (skn=="Damascus Steel" || skn == "Doppler" || skn == "Marble Fade" || skn == "Tiger Tooth" || skn == "Rust Coat" ||
-                    skn == "Ultraviolet")
+                if (skinName=="Damascus Steel" || skinName == "Doppler" || skinName == "Marble Fade" || skinName == "Tiger Tooth" || skinName == "Rust Coat" ||
+                    skinName == "Ultraviolet")
                 {
-                    chromaSkins.Add(tmpSkin);
+                    chromaSkins.Add(skin);
                 }
                 else
                 {
-                    skins.Add(tmpSkin);
+                    skins.Add(skin);
                 }
 
                 if (DOWNLOAD_IMAGES)
                 {
                     GameObject.Find("GameManager")
                         .GetComponent<SkinDownloader>()
-                        .download((string) currentSkin["imgsrc"], tmpSkin.getID());
+                        .download((string) currentSkin["imgsrc"], skin.getID());
                 }
 
                 // In test mode about 32% of the knives get a condition and have their price query
                 // URL logged. setCondition changes the stored skin.
                 if (AppManager.testMode && UnityEngine.Random.value < 0.32)
                 {
-                    tmpSkin.setCondition(BotCreator.getRandomCondition());
-                    pomoc += tmpSkin.getQueryURL() + "\n";
+                    skin.setCondition(BotCreator.getRandomCondition());
+                    queryURLs += skin.getQueryURL() + "\n";
                 }
             }
 
-            Debug.Log(knifeName.ToUpper() + "\n" + pomoc);
+            Debug.Log(knifeName.ToUpper() + "\n" + queryURLs);
         }
     }
 

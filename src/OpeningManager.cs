@@ -138,7 +138,7 @@ public class OpeningManager : MonoBehaviour {
 
 		// Range arguments are reversed, which still gives a value between -1300 and -1100, so the
 		// stop point varies slightly inside the drop entry.
-		int targetY = Random.Range(-1100, -1300);
+		int targetX = Random.Range(-1100, -1300);
 
 		RectTransform rect = transform.GetChild(0).GetChild(0).gameObject.GetComponent<RectTransform>();
 		rect.anchoredPosition = new Vector2(5250, 0f);
@@ -147,7 +147,7 @@ public class OpeningManager : MonoBehaviour {
 
 		// The 9 s tween is followed by a 10 s delayed end, so the result appears 1 s after the
 		// strip stops.
-		LeanTween.move(rect, new Vector3(targetY, 0f, 0f), 9f).setEase(LeanTweenType.easeOutQuad);
+		LeanTween.move(rect, new Vector3(targetX, 0f, 0f), 9f).setEase(LeanTweenType.easeOutQuad);
 		LeanTween.delayedCall(10f, end);
 	}
 

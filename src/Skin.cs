@@ -204,24 +204,24 @@ public class Skin
     /// </summary>
     public string getFormattedTitle()
     {
-        string pomoc = string.Empty;
+        string title = string.Empty;
         if (getSkinRarity() == SkinRarity.GOLD)
         {
-            pomoc = "★ ";
+            title = "★ ";
         }
 
         if (stattrak)
         {
-            pomoc += "StatTrak™ ";
+            title += "StatTrak™ ";
         }
 
         if (souvenir)
         {
-            pomoc += "Souvenir ";
+            title += "Souvenir ";
         }
 
-        pomoc += weapon;
-        return pomoc;
+        title += weapon;
+        return title;
     }
 
     public SkinRarity getSkinRarity()

@@ -12,7 +12,7 @@ public class StatsManager : MonoBehaviour {
 
     private Translator translator;
 
-    private bool tempTut;
+    private bool tutorialCompleted;
     public readonly string soundlabel = "settings_sound";
     public bool sound;
 
@@ -191,13 +191,13 @@ public class StatsManager : MonoBehaviour {
     /// next call.
     /// </summary>
     public bool isTutorialCompleted() {
-        if (tempTut) return true;
-        tempTut = getBool(tutorial);
-        return tempTut;
+        if (tutorialCompleted) return true;
+        tutorialCompleted = getBool(tutorial);
+        return tutorialCompleted;
     }
     public void setTutorialCompleted() {
         setBool(tutorial, true);
-        tempTut = true;
+        tutorialCompleted = true;
     }
 
     public void setBool(string label, bool value) {

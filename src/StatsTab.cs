@@ -9,7 +9,7 @@ public class StatsTab :  MonoBehaviour{
    
     public GameObject example;
 
-    private Color color0 = new Color(19f/255, 28f/255, 38f/255);
+    private Color shadedRowColor = new Color(19f/255, 28f/255, 38f/255);
 
     private StatsManager stats;
     private Translator translator;
@@ -18,7 +18,7 @@ public class StatsTab :  MonoBehaviour{
     /// Alternates the row background. It flips only in createValue, so a label and its value always
     /// share one shade.
     /// </summary>
-    private bool color = false;
+    private bool shadedRow = false;
 
     /// <summary>
     /// OnEnable runs before Start on the first activation. This flag stops the table from being
@@ -110,9 +110,9 @@ public class StatsTab :  MonoBehaviour{
         // transform.
         go.transform.SetParent(transform.GetChild(0));
         go.transform.localScale = Vector3.one;
-        if (color)
+        if (shadedRow)
         {
-            go.GetComponent<Image>().color = color0;
+            go.GetComponent<Image>().color = shadedRowColor;
         }
         go.SetActive(true);
     }
@@ -124,11 +124,11 @@ public class StatsTab :  MonoBehaviour{
         go.transform.GetChild(0).GetComponent<Text>().alignment = TextAnchor.UpperRight;
         go.transform.SetParent(transform.GetChild(1));
         go.transform.localScale = Vector3.one;
-        if (color)
+        if (shadedRow)
         {
-            go.GetComponent<Image>().color = color0;
+            go.GetComponent<Image>().color = shadedRowColor;
         }
-        color = !color;
+        shadedRow = !shadedRow;
         go.SetActive(true);
     }
     public void createValue(int value)

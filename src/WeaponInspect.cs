@@ -124,10 +124,10 @@ public class WeaponInspect : MonoBehaviour
 
 		if(filters != null)
 		{
-			CustomDropdownList[] tmp = filters.transform.GetComponentsInChildren<CustomDropdownList>();
-			foreach(CustomDropdownList t in tmp)
+			CustomDropdownList[] dropdowns = filters.transform.GetComponentsInChildren<CustomDropdownList>();
+			foreach(CustomDropdownList dropdown in dropdowns)
 			{
-				t.displayPanel(false);
+				dropdown.displayPanel(false);
 			}
 		}
 	}

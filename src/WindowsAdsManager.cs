@@ -12,22 +12,22 @@ public class WindowsAdsManager
 	public WindowsAdsManager()
 	{
 		Debug.Log("Initializing Windows Ads Manager");
-		Reign.AdDesc b = new Reign.AdDesc();
-		b.Visible = true;
-		b.EventCallback = adEvent;
-		b.Editor_AdAPI = Reign.AdAPIs.Windows_81_MicrosoftAdvertising;
-		b.Editor_AdGravity = AdGravity.BOTTOM_CENTER;
-		b.WinRT_AdAPI = AdAPIs.Windows_81_AdMob;
-		b.WinRT_MicrosoftAdvertising_ApplicationID = "YOUR_MS_ADS_APPLICATION_ID";
-		b.WinRT_MicrosoftAdvertising_UnitID = "YOUR_MS_ADS_UNIT_ID";
-		b.WinRT_MicrosoftAdvertising_AdGravity = AdGravity.TOP_CENTER;
-		b.WinRT_MicrosoftAdvertising_AdSize = WinRT_MicrosoftAdvertising_AdSize.TILE_300x50;
-		b.WP8_AdAPI = AdAPIs.Windows_81_AdMob;
-		b.WP8_MicrosoftAdvertising_ApplicationID = "YOUR_MS_ADS_APPLICATION_ID";
-		b.WP8_MicrosoftAdvertising_UnitID = "YOUR_MS_ADS_UNIT_ID";
-		b.WP8_MicrosoftAdvertising_AdGravity = AdGravity.TOP_CENTER;
-		b.WP8_MicrosoftAdvertising_AdSize = WP8_MicrosoftAdvertising_AdSize.DEFAULT_320x50;
-		banner = AdManager.CreateAd(b, adCreatedCallback);
+		Reign.AdDesc bannerDesc = new Reign.AdDesc();
+		bannerDesc.Visible = true;
+		bannerDesc.EventCallback = adEvent;
+		bannerDesc.Editor_AdAPI = Reign.AdAPIs.Windows_81_MicrosoftAdvertising;
+		bannerDesc.Editor_AdGravity = AdGravity.BOTTOM_CENTER;
+		bannerDesc.WinRT_AdAPI = AdAPIs.Windows_81_AdMob;
+		bannerDesc.WinRT_MicrosoftAdvertising_ApplicationID = "YOUR_MS_ADS_APPLICATION_ID";
+		bannerDesc.WinRT_MicrosoftAdvertising_UnitID = "YOUR_MS_ADS_UNIT_ID";
+		bannerDesc.WinRT_MicrosoftAdvertising_AdGravity = AdGravity.TOP_CENTER;
+		bannerDesc.WinRT_MicrosoftAdvertising_AdSize = WinRT_MicrosoftAdvertising_AdSize.TILE_300x50;
+		bannerDesc.WP8_AdAPI = AdAPIs.Windows_81_AdMob;
+		bannerDesc.WP8_MicrosoftAdvertising_ApplicationID = "YOUR_MS_ADS_APPLICATION_ID";
+		bannerDesc.WP8_MicrosoftAdvertising_UnitID = "YOUR_MS_ADS_UNIT_ID";
+		bannerDesc.WP8_MicrosoftAdvertising_AdGravity = AdGravity.TOP_CENTER;
+		bannerDesc.WP8_MicrosoftAdvertising_AdSize = WP8_MicrosoftAdvertising_AdSize.DEFAULT_320x50;
+		banner = AdManager.CreateAd(bannerDesc, adCreatedCallback);
 		
 		loadInterstital();
 		
