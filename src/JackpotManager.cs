@@ -137,8 +137,8 @@ public class JackpotManager : MonoBehaviour {
 		yield return new WaitForSeconds (1);
 		// Tops the pool up to exactly 25 skins, then starts the draw with no extra bots. A player
 		// who joined meanwhile has started the draw already (fillBots).
-		if (getSkinsCount () < 25 && !joined) {
-			addBot (25 - getSkinsCount ());
+		if (getSkinsCount () < poolSize && !joined) {
+			addBot (poolSize - getSkinsCount ());
 			List<JackpotBot> emptyList = new List<JackpotBot>();
 			StartCoroutine (startJackpot (emptyList));
 		}
@@ -346,7 +346,7 @@ public class JackpotManager : MonoBehaviour {
 		if (joined)
 			return;
 		// A full pool or more than 5 deposited skins blocks joining.
-		if (getSkinsCount () >= 25) {
+		if (getSkinsCount () >= poolSize) {
 			InfoToast.showToast(Translator.getInstance().getTranslation(Strings.JACKPOT_POOL_FULL),2);
 			return;
 		}

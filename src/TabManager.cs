@@ -65,7 +65,7 @@ public class TabManager : MonoBehaviour {
         // The loading screen stays up for a fixed 2 seconds before it fades and the menu opens.
         yield return new WaitForSeconds(2f);
         loadingScreen.GetComponent<LoadingFader>().fadeOut();
-        openTab(0);
+        openTab(MENU);
     }
 
     public static TabManager getInstance() {
