@@ -5,7 +5,7 @@ using Xunit;
 
 public class OptionsStatsTests
 {
-	static string[] column(int i) => JobUi.texts(TabManager.getInstance().stats.transform.GetChild(i));
+	static string[] column(int i) => SceneUi.texts(TabManager.getInstance().stats.transform.GetChild(i));
 
 	[Fact]
 	public void theStatsTabShowsTheCountsAndIsRebuiltOnEachOpening()
@@ -23,14 +23,14 @@ public class OptionsStatsTests
 		stats.jackpotEnter(1, 0.5f);
 		stats.jackpotEnter(1, 0.5f);
 		stats.jackpotWinner(2);
-		JobUi.add("AK-47", "Cartel", SkinRarity.PINK, 12.5f);
-		JobUi.open(TabManager.STATS);
+		SceneUi.add("AK-47", "Cartel", SkinRarity.PINK, 12.5f);
+		SceneUi.open(TabManager.STATS);
 		Assert.Equal("Cases opened:", column(0)[0]);
 		Assert.Equal(new[] { "2", "0", "0", "1", "0", "1", "1", "4.7€", "3.5€", "12.5€", "1", "1/2" }, column(1));
 
 		stats.reportContract(SkinRarity.PINK);
-		JobUi.open(TabManager.MENU);
-		JobUi.open(TabManager.STATS);
+		SceneUi.open(TabManager.MENU);
+		SceneUi.open(TabManager.STATS);
 		Assert.Equal(12, column(1).Length);
 		Assert.Equal("2", column(1)[10]);
 	}
@@ -53,7 +53,7 @@ public class OptionsStatsTests
 		Engine.Run(3);
 		StatsManager.getInstance().checkNotification();
 		Assert.True(Harness.printed("MessageBox: [Notifications] Do you want a reminder when you\nr free mystery case is waiting? {Yes/No}"));
-		JobUi.answer(DialogResult.YES);
+		SceneUi.answer(DialogResult.YES);
 		Assert.True(StatsManager.getInstance().notificationsToggle.isOn);
 		Assert.True(Harness.printed("Toast: Mystery cases waiting: 0"));
 
@@ -64,7 +64,7 @@ public class OptionsStatsTests
 
 		Harness.start();
 		StatsManager.getInstance().checkNotification();
-		JobUi.answer(DialogResult.NO);
+		SceneUi.answer(DialogResult.NO);
 		Assert.False(StatsManager.getInstance().getNotifications());
 		Harness.output.Clear();
 		StatsManager.getInstance().checkNotification();
@@ -78,24 +78,24 @@ public class OptionsStatsTests
 	{
 		string data = Harness.start();
 		Engine.Run(3);
-		Skin s = JobUi.add("AK-47", "Cartel", SkinRarity.PINK, 10);
-		JobUi.open(TabManager.OPTIONS);
-		JobUi.choose(GameObject.Find("language").transform, 1);
-		JobUi.choose(GameObject.Find("currency").transform, 3);
+		Skin s = SceneUi.add("AK-47", "Cartel", SkinRarity.PINK, 10);
+		SceneUi.open(TabManager.OPTIONS);
+		SceneUi.choose(GameObject.Find("language").transform, 1);
+		SceneUi.choose(GameObject.Find("currency").transform, 3);
 		CreditsWindow credits = GameObject.Find("credits").GetComponent<CreditsWindow>();
 		credits.show(true);
-		Assert.Equal("Grafik: M. K.\nPomoc: J. W.\nTłumacze: the community", JobUi.texts(credits.transform)[1]);
+		Assert.Equal("Grafik: M. K.\nPomoc: J. W.\nTłumacze: the community", SceneUi.texts(credits.transform)[1]);
 		AppManager app = GameObject.Find("GameManager").GetComponent<AppManager>();
 		app.donate();
 		app.gotoFacebook();
 		Assert.True(Harness.printed("OpenURL: https://steamcommunity.com/tradeoffer/new/"));
 		Assert.True(Harness.printed("OpenURL: https://www.facebook.com/examplestudio"));
 
-		JobUi.open(TabManager.STATS);
+		SceneUi.open(TabManager.STATS);
 		Assert.Equal("Otwarte skrzynki:", column(0)[0]);
 		Assert.Equal("43zł", column(1)[9]);
-		JobUi.open(TabManager.INVENTORY);
-		Assert.Equal("43 zł", JobUi.texts(JobUi.inspect(s).window.transform.GetChild(2))[9]);
+		SceneUi.open(TabManager.INVENTORY);
+		Assert.Equal("43 zł", SceneUi.texts(SceneUi.inspect(s).window.transform.GetChild(2))[9]);
 
 		Harness.start("editor", data);
 		Assert.Equal("1/350 skinów", Inventory.getInstance().skinCounter.text);

@@ -7,7 +7,7 @@ using Xunit;
 public class TradeupTests
 {
 	static Skin[] skins(int n, SkinRarity r, string weapon = "MP9", string name = "Deadly Poison") =>
-		Enumerable.Range(0, n).Select(i => JobUi.add(weapon, name, r, 1, SkinCondition.WELL_WORN)).ToArray();
+		Enumerable.Range(0, n).Select(i => SceneUi.add(weapon, name, r, 1, SkinCondition.WELL_WORN)).ToArray();
 
 	static string contract()
 	{
@@ -25,20 +25,20 @@ public class TradeupTests
 	public void tenSkinsOfOneRarityGiveOneOfTheNextFromTheirCase()
 	{
 		start();
-		Skin other = JobUi.add("Desert Eagle", "Naga", SkinRarity.VIOLET);
+		Skin other = SceneUi.add("Desert Eagle", "Naga", SkinRarity.VIOLET);
 		Skin[] ten = skins(10, SkinRarity.BLUE);
-		JobUi.open(TabManager.INVENTORY);
+		SceneUi.open(TabManager.INVENTORY);
 		foreach(Skin s in ten)
-			JobUi.inspect(s).tradeup();
+			SceneUi.inspect(s).tradeup();
 		Assert.Equal("Contract: 10/10 items", contract());
 		Assert.True(GameObject.Find("contracts").transform.GetChild(0).GetChild(0).GetChild(1).gameObject.activeSelf);
-		Assert.False(JobUi.tile(other).gameObject.activeSelf);
+		Assert.False(SceneUi.tile(other).gameObject.activeSelf);
 
 		TradeupManager.getInstance().createContract();
 		Engine.Frame();
 		Assert.Equal(new[] { other }, Inventory.getInstance().getSkins());
 		Assert.True(TabManager.getInstance().opening_result.activeSelf);
-		string[] result = JobUi.texts(GameObject.Find("OpeningResult").transform.GetChild(0));
+		string[] result = SceneUi.texts(GameObject.Find("OpeningResult").transform.GetChild(0));
 		Assert.Contains(result[1], new[] { "Naga", "Malachite", "Serenity", "Urban Shock" });
 		Assert.Contains(result[2], new[] { "Battle-Scarred", "Well-Worn", "Field-Tested" });
 		Assert.Equal(1, StatsManager.getInstance().getInt("contracts_created"));
@@ -49,10 +49,10 @@ public class TradeupTests
 	{
 		start();
 		Skin[] blue = skins(11, SkinRarity.BLUE);
-		Skin violet = JobUi.add("Desert Eagle", "Naga", SkinRarity.VIOLET);
-		Skin st = JobUi.add("MP9", "Deadly Poison", SkinRarity.BLUE, st: true);
-		Skin souvenir = JobUi.add("MP9", "Deadly Poison", SkinRarity.BLUE, souvenir: true);
-		JobUi.open(TabManager.INVENTORY);
+		Skin violet = SceneUi.add("Desert Eagle", "Naga", SkinRarity.VIOLET);
+		Skin st = SceneUi.add("MP9", "Deadly Poison", SkinRarity.BLUE, st: true);
+		Skin souvenir = SceneUi.add("MP9", "Deadly Poison", SkinRarity.BLUE, souvenir: true);
+		SceneUi.open(TabManager.INVENTORY);
 		var refused = new (Skin first, Skin offered, string box)[] {
 			(blue[0], violet, "[Wrong rarity] You can create contract only from skins with the same rarity."),
 			(blue[0], st, "[Wrong type] You cant add stattrak skin to non-stattrak contract"),
@@ -61,21 +61,21 @@ public class TradeupTests
 			(souvenir, blue[0], "[Wrong type] You cant add non-souvenir skin to souvenir contract") };
 		foreach((Skin first, Skin offered, string box) in refused)
 		{
-			JobUi.inspect(first).tradeup();
+			SceneUi.inspect(first).tradeup();
 			ItemsFilter.getInstance().clearFilters();
-			JobUi.inspect(offered).tradeup();
+			SceneUi.inspect(offered).tradeup();
 			Assert.True(Harness.printed("MessageBox: " + box));
-			JobUi.answer(DialogResult.Ok);
+			SceneUi.answer(DialogResult.Ok);
 			Assert.Equal("Contract: 1/10 items", contract());
-			JobUi.inspect(first).tradeup();
+			SceneUi.inspect(first).tradeup();
 		}
 
 		foreach(Skin s in blue)
-			JobUi.inspect(s).tradeup();
+			SceneUi.inspect(s).tradeup();
 		Assert.True(Harness.printed("MessageBox: [Contract full] A contract holds at most 10 items."));
-		Assert.False(JobUi.tile(blue[10]).isToTradeup());
-		JobUi.answer(DialogResult.Ok);
-		JobUi.inspect(blue[9]).tradeup();
+		Assert.False(SceneUi.tile(blue[10]).isToTradeup());
+		SceneUi.answer(DialogResult.Ok);
+		SceneUi.inspect(blue[9]).tradeup();
 		Assert.Equal("Contract: 9/10 items", contract());
 
 		TradeupManager.getInstance().createContract();
@@ -89,9 +89,9 @@ public class TradeupTests
 	{
 		start();
 		Skin[] ten = skins(10, SkinRarity.RED, "AWP", "Man-o'-war");
-		JobUi.open(TabManager.INVENTORY);
+		SceneUi.open(TabManager.INVENTORY);
 		foreach(Skin s in ten)
-			JobUi.inspect(s).tradeup();
+			SceneUi.inspect(s).tradeup();
 		TradeupManager.getInstance().createContract();
 		Assert.True(Harness.printed("MessageBox: [Error] This case has no skins of a higher rarity."));
 		Assert.Equal(10, Inventory.getInstance().getSkins().Count);

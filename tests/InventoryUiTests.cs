@@ -5,8 +5,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// What the scene's buttons do in the inventory, options and stats tabs (shared by the job tests).
-static class JobUi
+/// What the scene's buttons do in the inventory, options and stats tabs (shared by the UI tests).
+static class SceneUi
 {
 	public static Skin add(string weapon, string name, SkinRarity r, float price = 1, SkinCondition c = SkinCondition.FIELD_TESTED, bool st = false, bool souvenir = false)
 	{
@@ -46,7 +46,7 @@ static class JobUi
 	}
 }
 
-public class InventoryJobTests
+public class InventoryUiTests
 {
 	static string shown()
 	{
@@ -59,12 +59,12 @@ public class InventoryJobTests
 	public void theKeptSkinsAreCountedSortedFilteredAndTheBackButtonReturns()
 	{
 		string data = Harness.start();
-		JobUi.add("AK-47", "Cartel", SkinRarity.PINK, 4);
-		JobUi.add("Nova", "Rising Skull", SkinRarity.LIGHT_BLUE, 9, st: true);
-		JobUi.add("Galil AR", "Chatterbox", SkinRarity.RED, 0.5f);
+		SceneUi.add("AK-47", "Cartel", SkinRarity.PINK, 4);
+		SceneUi.add("Nova", "Rising Skull", SkinRarity.LIGHT_BLUE, 9, st: true);
+		SceneUi.add("Galil AR", "Chatterbox", SkinRarity.RED, 0.5f);
 		Harness.start("editor", data);
 		Engine.Run(3);
-		JobUi.open(TabManager.INVENTORY);
+		SceneUi.open(TabManager.INVENTORY);
 		Assert.Equal("3/350 skins", GameObject.Find("counter").GetComponent<Text>().text);
 		Assert.Equal("Galil AR Nova AK-47", shown());
 
@@ -82,26 +82,26 @@ public class InventoryJobTests
 		}
 
 		// A drop made while the tab is closed gets its tile when it opens again.
-		JobUi.open(TabManager.MENU);
-		JobUi.add("AWP", "Man-o'-war", SkinRarity.RED, 30);
-		JobUi.open(TabManager.INVENTORY);
+		SceneUi.open(TabManager.MENU);
+		SceneUi.add("AWP", "Man-o'-war", SkinRarity.RED, 30);
+		SceneUi.open(TabManager.INVENTORY);
 		Assert.Equal("AWP Galil AR Nova AK-47", shown());
 		Assert.Equal("4/350 skins", GameObject.Find("counter").GetComponent<Text>().text);
 
 		Transform filters = GameObject.Find("filters").transform;
-		JobUi.choose(filters.GetChild(0), 7);
+		SceneUi.choose(filters.GetChild(0), 7);
 		Assert.Equal("Nova", shown());
 		Assert.Equal("Light Blue", filters.GetChild(0).GetChild(0).GetChild(0).GetComponent<Text>().text);
-		JobUi.choose(filters.GetChild(1), 3);
+		SceneUi.choose(filters.GetChild(1), 3);
 		Assert.Equal("", shown());
-		JobUi.choose(filters.GetChild(0), 0);
+		SceneUi.choose(filters.GetChild(0), 0);
 		Assert.Equal("AWP Galil AR AK-47", shown());
 		ItemsFilter.getInstance().clearFilters();
 		Assert.Equal("AWP Galil AR Nova AK-47", shown());
 
 		Inventory.getInstance().inventoryBackPressed();
 		Assert.True(TabManager.getInstance().menu.activeSelf);
-		JobUi.open(TabManager.JACKPOT);
+		SceneUi.open(TabManager.JACKPOT);
 		TabManager.getInstance().jackpot.GetComponent<JackpotManager>().changeDeposit();
 		Assert.True(TabManager.getInstance().inventory.activeSelf);
 		Inventory.getInstance().inventoryBackPressed();
@@ -114,9 +114,9 @@ public class InventoryJobTests
 	{
 		string data = Harness.start();
 		Engine.Run(3);
-		Skin s = JobUi.add("Sawed-Off", "Serenity", SkinRarity.VIOLET, 0);
-		JobUi.open(TabManager.INVENTORY);
-		WeaponInspect w = JobUi.inspect(s);
+		Skin s = SceneUi.add("Sawed-Off", "Serenity", SkinRarity.VIOLET, 0);
+		SceneUi.open(TabManager.INVENTORY);
+		WeaponInspect w = SceneUi.inspect(s);
 		Assert.True(w.window.activeSelf);
 		Transform details = w.window.transform.GetChild(2);
 		string[] values = { "Shotgun", "Field-Tested", s.getDropDate(), "Chroma", "0 €" };
@@ -140,9 +140,9 @@ public class InventoryJobTests
 	{
 		Harness.start();
 		Engine.Run(3);
-		Skin priced = JobUi.add("AK-47", "Nothing", SkinRarity.PINK, 20);
-		JobUi.open(TabManager.INVENTORY);
-		JobUi.inspect(priced).checkPrices();
+		Skin priced = SceneUi.add("AK-47", "Nothing", SkinRarity.PINK, 20);
+		SceneUi.open(TabManager.INVENTORY);
+		SceneUi.inspect(priced).checkPrices();
 		Engine.Run(3);
 		Assert.Equal(20, priced.getPrice());
 		Assert.Equal("20 €", GameObject.Find("price").GetComponent<Text>().text);
@@ -153,19 +153,19 @@ public class InventoryJobTests
 	{
 		string data = Harness.start();
 		Engine.Run(3);
-		Skin s = JobUi.add("MP9", "Deadly Poison", SkinRarity.BLUE);
-		JobUi.open(TabManager.INVENTORY);
-		WeaponInspect w = JobUi.inspect(s);
+		Skin s = SceneUi.add("MP9", "Deadly Poison", SkinRarity.BLUE);
+		SceneUi.open(TabManager.INVENTORY);
+		WeaponInspect w = SceneUi.inspect(s);
 		w.tradeup();
 		w.removeSkin();
 		Assert.True(Harness.printed("MessageBox: [Warning] Do you really want to remove this skin? {Remove/Cancel}"));
-		JobUi.answer(DialogResult.NO);
+		SceneUi.answer(DialogResult.NO);
 		Assert.True(Inventory.getInstance().containsSkin(s));
 
 		w.removeSkin();
-		JobUi.answer(DialogResult.YES);
+		SceneUi.answer(DialogResult.YES);
 		Assert.Empty(Inventory.getInstance().getSkins());
-		Assert.Null(JobUi.tile(s));
+		Assert.Null(SceneUi.tile(s));
 		Assert.Equal("0/350 skins", GameObject.Find("counter").GetComponent<Text>().text);
 		Assert.False(w.window.activeSelf);
 		Assert.False(GameObject.Find("contracts").transform.GetChild(0).gameObject.activeSelf);
@@ -179,34 +179,34 @@ public class InventoryJobTests
 		Harness.start();
 		Engine.Run(3);
 		Inventory inv = Inventory.getInstance();
-		Skin unpriced = JobUi.add("MP9", "Deadly Poison", SkinRarity.BLUE, 0);
-		Skin[] six = Enumerable.Range(0, 6).Select(i => JobUi.add("MP9", "Deadly Poison", SkinRarity.BLUE)).ToArray();
-		Skin over = JobUi.add("AWP", "Man-o'-war", SkinRarity.RED, 7497);
-		Skin atMost = JobUi.add("AWP", "Man-o'-war", SkinRarity.RED, 7496);
-		JobUi.open(TabManager.INVENTORY);
+		Skin unpriced = SceneUi.add("MP9", "Deadly Poison", SkinRarity.BLUE, 0);
+		Skin[] six = Enumerable.Range(0, 6).Select(i => SceneUi.add("MP9", "Deadly Poison", SkinRarity.BLUE)).ToArray();
+		Skin over = SceneUi.add("AWP", "Man-o'-war", SkinRarity.RED, 7497);
+		Skin atMost = SceneUi.add("AWP", "Man-o'-war", SkinRarity.RED, 7496);
+		SceneUi.open(TabManager.INVENTORY);
 
-		JobUi.inspect(unpriced).addToJackpot();
+		SceneUi.inspect(unpriced).addToJackpot();
 		Assert.True(Harness.printed("Toast: Check the price of this skin first."));
 		foreach(Skin s in six)
-			JobUi.inspect(s).addToJackpot();
+			SceneUi.inspect(s).addToJackpot();
 		Assert.Equal(six.Take(5), inv.getJackpotList());
 		Assert.True(Harness.printed("Toast: You can deposit at most 5 skins."));
-		Assert.True(JobUi.tile(six[0]).transform.GetChild(1).GetChild(1).gameObject.activeSelf);
+		Assert.True(SceneUi.tile(six[0]).transform.GetChild(1).GetChild(1).gameObject.activeSelf);
 
-		JobUi.inspect(six[0]).addToJackpot();
+		SceneUi.inspect(six[0]).addToJackpot();
 		Assert.False(inv.isInJackpotList(six[0]));
-		Assert.False(JobUi.tile(six[0]).isToJackpot());
-		JobUi.inspect(over).addToJackpot();
+		Assert.False(SceneUi.tile(six[0]).isToJackpot());
+		SceneUi.inspect(over).addToJackpot();
 		Assert.True(Harness.printed("Toast: Deposit limit exceeded. Maximum: 7500€"));
-		JobUi.inspect(atMost).addToJackpot();
+		SceneUi.inspect(atMost).addToJackpot();
 		Assert.Equal(7500, inv.getJackpotDepositValue());
 
 		// A skin is in the deposit or in the trade-up, never in both.
-		JobUi.inspect(six[1]).tradeup();
+		SceneUi.inspect(six[1]).tradeup();
 		Assert.False(inv.isInJackpotList(six[1]));
-		Assert.True(JobUi.tile(six[1]).isToTradeup());
-		JobUi.inspect(six[0]).addToJackpot();
-		Assert.False(JobUi.tile(six[1]).isToTradeup());
+		Assert.True(SceneUi.tile(six[1]).isToTradeup());
+		SceneUi.inspect(six[0]).addToJackpot();
+		Assert.False(SceneUi.tile(six[1]).isToTradeup());
 		Assert.False(GameObject.Find("contracts").transform.GetChild(0).gameObject.activeSelf);
 	}
 }
